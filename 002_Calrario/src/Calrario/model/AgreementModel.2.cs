@@ -1,0 +1,17 @@
+using velleza;
+
+namespace Calrario.model
+{
+    /// <summary>
+    /// Server reply to an agreement request, carrying only the success flag.
+    /// </summary>
+    public class AgreementModel : JsonModel
+    {
+        public bool Success;
+        public override void Deserialize(object json)
+        {
+            base.Deserialize(json);
+            Success = TypeExtensions.ToBool(json, "success");
+        }
+    }
+}

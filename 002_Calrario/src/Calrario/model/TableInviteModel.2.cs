@@ -1,0 +1,48 @@
+using System.Collections;
+
+namespace Calrario.model
+{
+    public class TableInviteModel
+    {
+        public long PlayerId { get; set; }
+        public string Nick { get; set; }
+        public long AvatarId { get; set; }
+        public long Money { get; set; }
+        public int Level { get; set; }
+        public string Country { get; set; }
+        /// <summary>
+        /// True for 10 seconds after LastInviteTime, measured with GetActualTimer in milliseconds.
+        /// Example: 9500 ms ago is true, and 10000 ms ago is false.
+        /// </summary>
+        public bool IsInvited { get { return (velleza.Platform.GetActualTimer() - LastInviteTime) / 1000 < 10; } }
+
+        public bool IsFriend { get; set; }
+        public bool IsGinner { get; set; }
+        public long LastInviteTime { get; set; }
+
+        /// <summary>
+        /// Only keys present in the source are applied, so a partial payload keeps the earlier
+        /// values. A source that is not an IDictionary changes nothing.
+        /// </summary>
+        public void Decode(object source)
+        {
+            if (source is IDictionary item)
+            {
+                if (item.Contains("id"))
+                    PlayerId = velleza.TypeExtensions.ToLong(item, "id");
+                if (item.Contains("name"))
+                    Nick = velleza.TypeExtensions.ToString(item, "name");
+                if (item.Contains("avatar"))
+                    AvatarId = velleza.TypeExtensions.ToLong(item, "avatar");
+                if (item.Contains("money"))
+                    Money = velleza.TypeExtensions.ToLong(item, "money");
+                if (item.Contains("isGinner"))
+                    IsGinner = velleza.TypeExtensions.ToBool(item, "isGinner");
+                if (item.Contains("level"))
+                    Level = velleza.TypeExtensions.ToInt(item, "level");
+                if (item.Contains("country"))
+                    Country = velleza.TypeExtensions.ToString(item, "country");
+            }
+        }
+    }
+}

@@ -1,0 +1,119 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Collections.Concurrent;
+
+namespace velleza
+{
+    /// <summary>
+    /// Base for models built from parsed JSON; subclasses override Deserialize and Serialize.
+    /// </summary>
+    public class JsonModel
+    {
+        private static Dictionary<Type, Type> _TypeMapping = new Dictionary<Type, Type>();
+
+        /// <summary>
+        /// Registers a subtype to create whenever Deserialize&lt;src&gt; is asked for; later calls
+        /// overwrite earlier ones.
+        /// </summary>
+        public static void MapType(Type src, Type dest)
+        {
+            _TypeMapping[src] = dest;
+        }
+
+        public virtual void Deserialize(object json)
+        {
+        }
+
+        public virtual object Serialize()
+        {
+            throw new Exception("Unimplemented");
+        }
+
+        /// <summary>
+        /// Null input gives default(T); JSON types that match none of the branches below also give
+        /// default(T).
+        /// </summary>
+        public static T Deserialize<T>(object json)
+        {
+            if (json == null) return default(T);
+
+            if (json is IList && typeof(IList).IsAssignableFrom(typeof(T)))
+            {
+                T models = (T)Activator.CreateInstance(typeof(T));
+                IList list = models as IList;
+                // List targets must be generic with one type argument, such as List<Model>; the
+                // items are built as that type.
+                var generic_type = typeof(T).GetGenericArguments()[0];
+
+                foreach (var item in (IList)json)
+                {
+                    if (typeof(JsonModel).IsAssignableFrom(generic_type))
+                    {
+                        var model = Activator.CreateInstance(generic_type);
+                        (model as JsonModel).Deserialize(item);
+                        list.Add(model);
+                    }
+                    else if (typeof(IList).IsAssignableFrom(generic_type))
+                    {
+                        list.Add(Deserialize<IList>(item));
+                    }
+                    else
+                    {
+                        list.Add(Deserialize<object>(item));
+                    }
+
+                }
+
+                return models;
+            }
+
+            if (typeof(JsonModel).IsAssignableFrom(typeof(T)))
+            {
+                Type type;
+                // A mapped type lets callers ask for a base model and receive the registered
+                // subclass.
+                if (!_TypeMapping.TryGetValue(typeof(T), out type))
+                    type = typeof(T);
+                Console.WriteLine("Generic: " + typeof(T) + " -> " + type);
+                var obj = (JsonModel)Activator.CreateInstance(type);
+                obj.Deserialize(json);
+                return (T)(object)obj;
+            }
+
+            // support for enums
+            if (typeof(T).IsEnum)
+            {
+                // Enum values arrive as raw numbers and are converted by value.
+                return (T)Enum.ToObject(typeof(T), json);
+            }
+
+            return default(T);
+        }
+
+        public static object Serialize(object model)
+        {
+            if (model == null) return null;
+            if (model is JsonModel)
+                return ((JsonModel)model).Serialize();
+       
+            return null;
+        }
+    }
+
+    public class JsonModelParseException : Exception
+    {
+        public JsonModelParseException()
+        {
+        }
+
+        public JsonModelParseException(string message) : base(message)
+        {
+        }
+
+        public JsonModelParseException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+    }
+}

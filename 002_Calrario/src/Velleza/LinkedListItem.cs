@@ -1,0 +1,10 @@
+namespace velleza
+{
+    /// <summary>
+    /// Node with a single forward link.
+    /// </summary>
+    public class LinkedListItem
+    {
+        public LinkedListItem next;
+    }
+}

@@ -1,0 +1,12 @@
+namespace velleza.util
+{
+    /// <summary>
+    /// Class with only an empty constructor.
+    /// </summary>
+    class Base64
+    {
+        public Base64()
+        {
+        }
+    }
+}
