@@ -1,13 +1,12 @@
 using System;
 using Android.Gms.Ads;
 using Android.Gms.Ads.Reward;
-using velleza;
 using Velleza;
 using Microsoft.AppCenter.Analytics;
 using Android.Runtime;
 using Xamarin.Android.Net;
 
-namespace velleza
+namespace Velleza
 {
     /// <summary>
     /// Singleton wrapper around one rewarded video ad and one interstitial; it is its own rewarded

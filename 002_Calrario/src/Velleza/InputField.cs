@@ -1,7 +1,6 @@
 using System;
-using velleza.geom;
 
-namespace velleza
+namespace Velleza
 {
     /// <summary>
     /// Text field that draws its own caret and mirrors text typed on the platform keyboard,
@@ -124,7 +123,7 @@ namespace velleza
                             || (MaxNumber != 0 && number > MaxNumber)) 
                             ? InvalidColor : _originalColor;
                         if (NumberFormat)
-                            txt = velleza.util.Format.numberFormat(number, 2, false, true);
+                            txt = Velleza.Util.Format.numberFormat(number, 2, false, true);
                     }
                     else
                     {

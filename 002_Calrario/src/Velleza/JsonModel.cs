@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Collections.Concurrent;
 
-namespace velleza
+namespace Velleza
 {
     /// <summary>
     /// Base for models built from parsed JSON; subclasses override Deserialize and Serialize.

@@ -1,4 +1,4 @@
-namespace velleza
+namespace Velleza
 {
     /// <summary>
     /// Node with a single forward link.

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using velleza.geom;
-using velleza;
+using Velleza;
 
-namespace velleza
+namespace Velleza
 {
     /// <summary>
     /// Full-screen sprite drawn from a screenshot texture; it registers with the stage on first

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace velleza
+namespace Velleza
 {
     // We need this class because; a sprite's State can change as fast as events being sent.
     // We do not necessarily need to change that fast. Therefore, we're manually changing

@@ -1,7 +1,6 @@
 using System;
-using velleza.geom;
 
-namespace velleza
+namespace Velleza
 {
     /// <summary>
     /// Label that opens text input on pointer down; the callbacks report cancel, success, invalid

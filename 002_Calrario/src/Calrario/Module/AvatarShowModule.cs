@@ -1,6 +1,5 @@
-using calrario.model;
-using calrario.net;
-using velleza.binding;
+using Calrario.Model;
+using Calrario.Net;
 
 namespace Calrario.Module
 {

@@ -1,7 +1,6 @@
-using velleza.binding;
-using calrario.model;
-using calrario.net;
-using velleza;
+using Calrario.Model;
+using Calrario.Net;
+using Velleza;
 
 namespace Calrario.Module
 {

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Calrario.model;
-using calrario.model;
-using velleza;
-using velleza.binding;
-using velleza.layout;
+using Calrario.Model;
+using Velleza;
 
 namespace Calrario.Module
 {

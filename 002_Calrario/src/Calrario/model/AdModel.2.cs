@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using velleza;
+using Velleza;
 
-namespace Calrario.model
+namespace Calrario.Model
 {
     /// <summary>
     /// Ad reward amount and text, stored in a static map by type.

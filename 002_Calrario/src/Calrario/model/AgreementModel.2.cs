@@ -1,6 +1,6 @@
-using velleza;
+using Velleza;
 
-namespace Calrario.model
+namespace Calrario.Model
 {
     /// <summary>
     /// Server reply to an agreement request, carrying only the success flag.

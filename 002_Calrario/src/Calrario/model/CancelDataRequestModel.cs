@@ -1,6 +1,6 @@
 using Velleza;
 
-namespace Calrario.model
+namespace Calrario.Model
 {
     public class CancelDataRequestModel : JsonModel
     {

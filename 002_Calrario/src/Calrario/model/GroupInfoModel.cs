@@ -1,7 +1,7 @@
-using calrario.model;
-using velleza;
+using Calrario.Model;
+using Velleza;
 
-namespace Calrario.model
+namespace Calrario.Model
 {
     /// <summary>
     /// One row of the league group table as sent by the server.

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using calrario.model;
-using velleza;
+using Calrario.Model;
+using Velleza;
 
-namespace Calrario.model
+namespace Calrario.Model
 {
     public class LeagueInfoModel : JsonModel
     {

@@ -1,12 +1,11 @@
 using System.Threading.Tasks;
-using calrario.model;
-using calrario.net;
-using velleza;
-using velleza.binding;
+using Calrario.Model;
+using Calrario.Net;
+using Velleza;
 using System.Linq;
 using System.Collections.Generic;
 
-namespace Calrario.model
+namespace Calrario.Model
 {
     /// <summary>
     /// Server response for the league list, plus the shared static league state.

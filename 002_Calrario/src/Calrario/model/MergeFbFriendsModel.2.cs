@@ -1,7 +1,7 @@
 using System;
-using velleza;
+using Velleza;
 
-namespace Calrario.model
+namespace Calrario.Model
 {
     public class MergeFbFriendsModel : JsonModel
     {

@@ -1,7 +1,7 @@
-using calrario.model;
-using velleza;
+using Calrario.Model;
+using Velleza;
 
-namespace Calrario.model
+namespace Calrario.Model
 {
     /// <summary>
     /// League status for the player as sent by the server, plus names and timing looked up in

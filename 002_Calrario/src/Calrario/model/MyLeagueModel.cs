@@ -1,8 +1,8 @@
 using System.Runtime.Versioning;
-using calrario.model;
-using velleza;
+using Calrario.Model;
+using Velleza;
 
-namespace Calrario.model
+namespace Calrario.Model
 {
     /// <summary>
     /// Per-player league state kept on the device. Each stored value is a Dynamic keyed by the

@@ -1,7 +1,7 @@
 using System;
-using velleza;
+using Velleza;
 
-namespace Calrario.model
+namespace Calrario.Model
 {
     #region Serializable Class
     /// <summary>

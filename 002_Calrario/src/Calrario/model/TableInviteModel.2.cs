@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace Calrario.model
+namespace Calrario.Model
 {
     public class TableInviteModel
     {
@@ -14,7 +14,7 @@ namespace Calrario.model
         /// True for 10 seconds after LastInviteTime, measured with GetActualTimer in milliseconds.
         /// Example: 9500 ms ago is true, and 10000 ms ago is false.
         /// </summary>
-        public bool IsInvited { get { return (velleza.Platform.GetActualTimer() - LastInviteTime) / 1000 < 10; } }
+        public bool IsInvited { get { return (Velleza.Platform.GetActualTimer() - LastInviteTime) / 1000 < 10; } }
 
         public bool IsFriend { get; set; }
         public bool IsGinner { get; set; }
@@ -29,19 +29,19 @@ namespace Calrario.model
             if (source is IDictionary item)
             {
                 if (item.Contains("id"))
-                    PlayerId = velleza.TypeExtensions.ToLong(item, "id");
+                    PlayerId = Velleza.TypeExtensions.ToLong(item, "id");
                 if (item.Contains("name"))
-                    Nick = velleza.TypeExtensions.ToString(item, "name");
+                    Nick = Velleza.TypeExtensions.ToString(item, "name");
                 if (item.Contains("avatar"))
-                    AvatarId = velleza.TypeExtensions.ToLong(item, "avatar");
+                    AvatarId = Velleza.TypeExtensions.ToLong(item, "avatar");
                 if (item.Contains("money"))
-                    Money = velleza.TypeExtensions.ToLong(item, "money");
+                    Money = Velleza.TypeExtensions.ToLong(item, "money");
                 if (item.Contains("isGinner"))
-                    IsGinner = velleza.TypeExtensions.ToBool(item, "isGinner");
+                    IsGinner = Velleza.TypeExtensions.ToBool(item, "isGinner");
                 if (item.Contains("level"))
-                    Level = velleza.TypeExtensions.ToInt(item, "level");
+                    Level = Velleza.TypeExtensions.ToInt(item, "level");
                 if (item.Contains("country"))
-                    Country = velleza.TypeExtensions.ToString(item, "country");
+                    Country = Velleza.TypeExtensions.ToString(item, "country");
             }
         }
     }

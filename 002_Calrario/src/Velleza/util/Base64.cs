@@ -1,4 +1,4 @@
-namespace velleza.util
+namespace Velleza.Util
 {
     /// <summary>
     /// Class with only an empty constructor.

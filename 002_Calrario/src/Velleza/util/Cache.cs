@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace velleza.util
+namespace Velleza.Util
 {
     /// <summary>
     /// Process-wide key/value store; getCache throws for a missing key, so check hasCacheKey first.

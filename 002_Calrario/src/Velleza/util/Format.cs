@@ -1,8 +1,8 @@
-using velleza;
+using Velleza;
 using System;
 using System.Collections.Generic;
 
-namespace velleza.util
+namespace Velleza.Util
 {
     public static class Format
     {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace velleza.util
+namespace Velleza.Util
 {
 	/// <summary>
 	/// Doubly linked node holding a cached value, its byte cost and its key so eviction can remove

@@ -1,4 +1,4 @@
-namespace velleza.util
+namespace Velleza.Util
 {
     public static class Parser
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace velleza.util
+namespace Velleza.Util
 {
     /// <summary>
     /// Process-wide linear congruential generator with a random seed; not for security purposes.
