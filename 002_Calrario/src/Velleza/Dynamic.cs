@@ -21,5 +21,11 @@ namespace Velleza
 			if (other != null) foreach (var pair in other) base[pair.Key] = pair.Value;
 			return this;
 		}
+
+		// Key readers as members, so that files which don't import Velleza still find them.
+		public string ToString(string key) => TypeExtensions.ToString(this, key);
+		public int ToInt(string key) => TypeExtensions.ToInt(this, key);
+		public double ToDouble(string key) => TypeExtensions.ToDouble(this, key);
+		public Dynamic ToDynamic(string key) => TypeExtensions.ToDynamic(this, key);
 	}
 }

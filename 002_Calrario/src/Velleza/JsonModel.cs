@@ -26,9 +26,28 @@ namespace Velleza
         {
         }
 
+        /// <summary>
+        /// By default a Dynamic of the public fields and readable properties under their own
+        /// names, with models and lists in them serialized too.
+        /// </summary>
         public virtual object Serialize()
         {
-            throw new Exception("Unimplemented");
+            var res = new Dynamic();
+            foreach (var field in GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+                res[field.Name] = SerializeValue(field.GetValue(this));
+            foreach (var prop in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+                if (prop.CanRead && prop.GetIndexParameters().Length == 0)
+                    res[prop.Name] = SerializeValue(prop.GetValue(this));
+            return res;
+        }
+
+        static object SerializeValue(object value)
+        {
+            if (value is JsonModel) return Serialize(value);
+            if (!(value is IList)) return value;
+            var list = new List<object>();
+            foreach (var item in (IList)value) list.Add(SerializeValue(item));
+            return list;
         }
 
         /// <summary>
@@ -57,7 +76,7 @@ namespace Velleza
                     }
                     else if (typeof(IList).IsAssignableFrom(generic_type))
                     {
-                        list.Add(Deserialize<IList>(item));
+                        list.Add(typeof(JsonModel).GetMethod(nameof(Deserialize), 1, new[] { typeof(object) }).MakeGenericMethod(generic_type).Invoke(null, new[] { item }));
                     }
                     else
                     {
