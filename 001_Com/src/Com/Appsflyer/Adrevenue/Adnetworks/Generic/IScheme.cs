@@ -3,6 +3,11 @@ using Android.Runtime;
 using Java.Interop;
 
 namespace Com.Appsflyer.Adrevenue.Adnetworks.Generic {
+	// The Java interface com.appsflyer.adrevenue.adnetworks.generic.Scheme; GetObject<IScheme> wraps a handle in ISchemeInvoker.
+	[Register ("com/appsflyer/adrevenue/adnetworks/generic/Scheme", "", "Com.Appsflyer.Adrevenue.Adnetworks.Generic.ISchemeInvoker")]
+	public partial interface IScheme : IJavaObject {
+	}
+
 	// Metadata.xml XPath interface reference: path="/api/package[@name='com.appsflyer.adrevenue.adnetworks.generic']/interface[@name='Scheme']"
 	[Register ("com/appsflyer/adrevenue/adnetworks/generic/Scheme", DoNotGenerateAcw=true)]
 	internal class ISchemeInvoker : global::Java.Lang.Object, global::Com.Appsflyer.Adrevenue.Adnetworks.Generic.IScheme {
