@@ -36,27 +36,4 @@ namespace Calrario.Model
             ProductGroupId = json.ToInt("productGroupId");
         }
     }
-
-    public class OfferModel : JsonModel
-    {
-        public int OfferId;
-        public float Price;
-        public long? Chip;
-        public float? FakeChip;
-        public string OfferBackgroundImage;
-        public override void Deserialize(object json)
-        {
-            if (json == null) return;
-            base.Deserialize(json);
-            OfferId = json.ToInt("id");
-            Price = json.ToFloat("price");
-            // Chip and FakeChip stay null unless the payload has these keys, so null means the key
-            // was absent, not zero.
-            if (((Dynamic)json).ContainsKey("fakechipamount"))
-                Chip = json.ToLong("fakechipamount");
-            if (((Dynamic)json).ContainsKey("fakeprice"))
-                FakeChip = json.ToLong("fakeprice");
-            OfferBackgroundImage = json.ToString("fakechipamount");
-        }
-    }
 }

@@ -1,0 +1,38 @@
+using Calrario.Model;
+using Velleza;
+
+namespace Calrario
+{
+	/// <summary>The game: publishes the social model's changes to the tags the modules listen on.</summary>
+	public class CalrarioController
+	{
+		public const string FriendListTag = "FriendListModule:FriendList";
+		public const string BlockedFriendListTag = "BlockedFriendListModule:BlockedFriendList";
+		public const string LastPlayedTag = "LastPlayedListModule:LastPlayed";
+
+		public static CalrarioController instance = new CalrarioController();
+
+		public void refreshFriendList() {
+			Binding.DispatchByTag(FriendListTag, GlobalModel.socialModel.SortedFriends);
+		}
+
+		public void RefreshBlockedFriendList() {
+			Binding.DispatchByTag(BlockedFriendListTag, GlobalModel.socialModel.BlockedFriends);
+		}
+
+		/// <summary>BlockManager's ids changed: the blocked list is shown again.</summary>
+		public void refreshBlockedList() {
+			RefreshBlockedFriendList();
+		}
+
+		public void refreshLastPlayedList() {
+			Binding.DispatchByTag(LastPlayedTag, GlobalModel.socialModel.lastPlayed);
+		}
+
+		/// <summary>One friend changed (friend is null when the friendship ended): a notice and the list.</summary>
+		public void refreshFriend(FriendModel friend, Dynamic props) {
+			Notification.Singleton?.ShowFriend(props, friend);
+			refreshFriendList();
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace Velleza
+{
+	/// <summary>The app's build, compared with the versions the server names.</summary>
+	public static partial class GameInfo
+	{
+		public static int Build = 1;
+	}
+}

@@ -1,0 +1,9 @@
+using Velleza;
+
+namespace Calrario.Model
+{
+	/// <summary>One row of a leaderboard table, as the server sends it.</summary>
+	public class LeaderBoardRow : JsonModel
+	{
+	}
+}
