@@ -36,6 +36,14 @@ namespace Tests.Calrario
 			return task.Result;
 		}
 
+		public static void Pause() {
+			GameActivity.Pause();
+		}
+
+		public static void Resume() {
+			GameActivity.Resume();
+		}
+
 		/// <summary>A fresh stand-in server on free loopback ports, named in the app's settings.</summary>
 		public static GameServer Server() {
 			var server = new GameServer(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
