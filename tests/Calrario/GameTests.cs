@@ -115,7 +115,6 @@ namespace Tests.Calrario
 				Game.Pump(() => Game.Await(global::Calrario.Net.Api.Ask2Rate(1)).RatedBefore);
 
 #pragma warning disable CS0618
-				GlobalModel.myId = 2;
 				RateMe.Singleton.Setup(1, 0, 0, 1, 2);
 				Game.Pump(() => RateMe.Singleton.Ready);
 				RateMe.Singleton.Rate(false, "app");

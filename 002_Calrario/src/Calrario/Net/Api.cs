@@ -6,25 +6,26 @@ using Velleza;
 namespace Calrario.Net
 {
 	/// <summary>
-	/// The game server's HTTP API: GET {ServerConfig.ApiUrl}name?pid=myId, answered with JSON.
+	/// The game server's HTTP API: GET {ServerConfig.ApiUrl}name?pid=player, answered with JSON;
+	/// the player is the logged-in one unless the caller names another.
 	/// The tasks complete on the game thread, where HttpRequest calls back.
 	/// </summary>
 	public static class Api
 	{
 		/// <summary>The parsed answer, or null when the request failed.</summary>
-		static Task<object> Get(string name, string query = "") {
+		static Task<object> Get(string name, string query = "", long pid = 0) {
 			var done = new TaskCompletionSource<object>();
 			new HttpRequest {
-				url = ServerConfig.ApiUrl + name + "?pid=" + GlobalModel.myId + query,
+				url = ServerConfig.ApiUrl + name + "?pid=" + (pid != 0 ? pid : GlobalModel.myId) + query,
 				callback = (url, text) => done.SetResult(text == null ? null : Json.parse((string)text))
 			}.Start();
 			return done.Task;
 		}
 
 		/// <summary>Never null: a failed request gives a model read from nothing.</summary>
-		static async Task<T> Get<T>(string name, string query = "") where T : JsonModel, new() {
+		static async Task<T> Get<T>(string name, string query = "", long pid = 0) where T : JsonModel, new() {
 			var model = new T();
-			model.Deserialize(await Get(name, query));
+			model.Deserialize(await Get(name, query, pid));
 			return model;
 		}
 
@@ -34,7 +35,7 @@ namespace Calrario.Net
 		}
 
 		public static Task<Ask2RateModel> Ask2Rate(long playerId) {
-			return Get<Ask2RateModel>("ask2rate");
+			return Get<Ask2RateModel>("ask2rate", "", playerId);
 		}
 
 		public static Task Rate() {
