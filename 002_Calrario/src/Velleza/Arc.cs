@@ -1,5 +1,3 @@
-using OpenTK;
-using OpenTK.Graphics.ES20;
 using Velleza.Graphics;
 
 namespace Velleza
@@ -56,11 +54,12 @@ namespace Velleza
 			spr.Clear();
 
 			spr.BeginFill( Color );
+			spr.MoveTo( Width / 2, Height / 2 );
 			spr.DrawArc( Width / 2, Height / 2, _Radius, _StartAngle, _EndAngle );
 			spr.EndFill();
 			
 			if ( _Mesh == null )
-				_Mesh = new Mesh( Graphics.DefaultMeshFormat, true, true );
+				_Mesh = new Mesh( new Graphics.DefaultMeshFormat(), true, true );
 			
 			// The mesh is reused across rebuilds; its counts are reset so Build starts from empty.
 			_Mesh.VertexCount = _Mesh.IndexCount = 0;

@@ -63,7 +63,7 @@ namespace Velleza
 						// Triangulation assumes counter-clockwise winding, so a clockwise run is
 						// reversed in place before its vertices are emitted.
 						if ( GetArea( points, l0, count ) < 0 )
-							for ( int i = 0; i < count / 2; i++ ) { // reverse the buffer
+							for ( int i = 0; i < ( line.End - line.Begin + 1 ) / 2; i++ ) { // reverse the buffer
 								Point2D temp = points[ line.Begin + i ];
 								points[ line.Begin + i ] = points[ line.End - i ];
 								points[ line.End - i ] = temp;
@@ -419,7 +419,7 @@ namespace Velleza
 
 		public void DrawCircle( float x, float y, float r )
 		{
-			this.DrawEllipse( x, y, r, r );
+			this.DrawEllipse( x, y, r * 2, r * 2 );
 		}
 
 		public void DrawEllipse( float x, float y, float w, float h )
@@ -508,7 +508,7 @@ namespace Velleza
 				a += ( p[ i + offset + 1 ].x - p[ i + offset ].x ) * ( p[ i + offset ].y + p[ i + offset + 1 ].y );
 
 			// Closing term joins the last point back to the first.
-			a += ( p[ offset ].x - p[ n + offset ].x ) * ( p[ n + offset ].y + p[ 1 + offset ].y );
+			a += ( p[ offset ].x - p[ n + offset ].x ) * ( p[ n + offset ].y + p[ offset ].y );
 			return -a * 0.5f;
 		}
 
