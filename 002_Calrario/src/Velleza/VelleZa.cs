@@ -7,13 +7,11 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
-using Android.Accounts;
 using Android.Content;
 using Android.Content.PM;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.OS;
-using Android.Telephony;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
@@ -25,7 +23,6 @@ using Application = Android.App.Application;
 using Bundle = Android.OS.Bundle;
 using Color = Android.Graphics.Color;
 using Debug = System.Diagnostics.Debug;
-using Environment = Android.OS.Environment;
 using Stream = System.IO.Stream;
 using Uri = Android.Net.Uri;
 
@@ -61,6 +58,7 @@ namespace Velleza {
 				TouchListener.PointerDownEvent += Dismiss;
 				DismissEvent += delegate {
 					TouchListener.PointerDownEvent -= Dismiss;
+					if (Keyboard.Dialog != this) return; // replaced by a later Show, which owns the callback
 					Keyboard.Dialog = null;
 					Keyboard.Visible = false;
 					// Dismissals that already delivered a result through the button or editor

@@ -1,0 +1,12 @@
+namespace Velleza {
+	/// <summary>
+	/// The game that GameActivity holds. On the game thread, the activity asks it whether it takes
+	/// the back key.
+	/// </summary>
+	public class Game {
+		/// <summary>True when the game handled back; false lets the activity run Android's default.</summary>
+		public virtual bool BackPressed() {
+			return false;
+		}
+	}
+}
