@@ -4,9 +4,18 @@ using Velleza;
 using Velleza.Graphics;
 using Xunit;
 
-// The stage and the current scene are shared, so every test that runs frames lives here.
-public class SceneTests
+// The stage and the current scene are shared, so every test that runs frames lives here; the
+// game view's own frames are paused meanwhile.
+public class SceneTests : System.IDisposable
 {
+	public SceneTests()
+	{
+		Platform.Pause();
+		System.Threading.Thread.Sleep(50);
+	}
+
+	public void Dispose() { Platform.Resume(); }
+
 	class Probe : Sprite2D
 	{
 		public List<string> Log;
