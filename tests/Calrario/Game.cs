@@ -11,16 +11,16 @@ using Xunit;
 
 namespace Tests.Calrario
 {
-	/// <summary>The game's tests share its static state, so they run one at a time.</summary>
-	[CollectionDefinition("Game", DisableParallelization = true)]
-	public class GameCollection { }
-
 	/// <summary>Runs the game thread and the stand-in server for the tests.</summary>
 	public static class Game
 	{
 		static Game() {
+			Tests.Core.CoreDevice.OnUi(() => { });
 			Storage.Folder = Path.Combine(Path.GetTempPath(), "calrario-tests-" + Guid.NewGuid());
 		}
+
+		/// <summary>Keeps the game's storage in a folder of this run and starts the stand-in device.</summary>
+		public static void Start() { }
 
 		public static void Pump(Func<bool> until) {
 			var end = DateTime.UtcNow.AddSeconds(5);
@@ -36,12 +36,13 @@ namespace Tests.Calrario
 			return task.Result;
 		}
 
+		/// <summary>The stand-in device's activity pauses or resumes, as when the player leaves or returns.</summary>
 		public static void Pause() {
-			GameActivity.Pause();
+			Tests.Core.CoreDevice.OnUi(() => Tests.Core.CoreDevice.Activity.PerformPause());
 		}
 
 		public static void Resume() {
-			GameActivity.Resume();
+			Tests.Core.CoreDevice.OnUi(() => Tests.Core.CoreDevice.Activity.PerformResume());
 		}
 
 		/// <summary>A fresh stand-in server on free loopback ports, named in the app's settings.</summary>

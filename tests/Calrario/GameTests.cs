@@ -14,9 +14,12 @@ using Xunit;
 
 namespace Tests.Calrario
 {
-	[Collection("Game")]
 	public class GameTests
 	{
+		public GameTests() {
+			Game.Start();
+		}
+
 		static Dynamic Friend(int id, int rel, bool online, long login = 0) {
 			return new Dynamic { { "id", id }, { "name", "p" + id }, { "rel", rel }, { "online", online }, { "login", login } };
 		}
@@ -168,6 +171,7 @@ namespace Tests.Calrario
 			Game.Resume();
 			FPSCounter.Update();
 			Assert.InRange(Storage.Load("__fpscount__SceneA", 0), 20, 200);
+			Scene2D.currentScene = null;
 		}
 	}
 }

@@ -7,9 +7,12 @@ using Xunit;
 
 namespace Tests.Calrario
 {
-	[Collection("Game")]
 	public class NetTests
 	{
+		public NetTests() {
+			Game.Start();
+		}
+
 		[Fact]
 		public void CodecRoundTripsEveryKindAndSendsKeysOnce() {
 			var codec = new Codec();
