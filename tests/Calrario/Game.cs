@@ -26,7 +26,8 @@ namespace Tests.Calrario
 			var end = DateTime.UtcNow.AddSeconds(5);
 			while (!until()) {
 				Assert.True(DateTime.UtcNow < end, "timed out");
-				Threading.ProcessGameThreadMethods();
+				// The stand-in device's game view runs the game thread; while it is paused, this does.
+				if (Platform.Paused) Threading.ProcessGameThreadMethods();
 				Thread.Sleep(2);
 			}
 		}

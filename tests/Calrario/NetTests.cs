@@ -40,8 +40,7 @@ namespace Tests.Calrario
 				var social = GlobalModel.socialModel;
 				SocialNetwork.I.resetListRequests();
 				SocialNetwork.I.onConnect();
-				Game.Pump(() => social.friends.Count == 2 && social.BlockedFriends.Count == 1);
-				Assert.True(BlockManager.IsBlocked(4));
+				Game.Pump(() => social.friends.Count == 2 && social.BlockedFriends.Count == 1 && BlockManager.IsBlocked(4));
 				Assert.Equal("lobby-7", friend.Next(p => p.ToDynamic("p")?.ContainsKey("loc") == true).ToDynamic("p").ToString("loc"));
 
 				SocialNetwork.sendPropertyUpdateForFriends(new Dynamic { { "table", 5 } });
