@@ -14,7 +14,7 @@ using Velleza;
 
 namespace Calrario.Server
 {
-	public class GameServer : IDisposable
+	public partial class GameServer : IDisposable
 	{
 		class Player
 		{

@@ -5,7 +5,7 @@ using Velleza;
 namespace Calrario
 {
 	/// <summary>The player's settings, kept on the device through Storage.</summary>
-	public static class UserPreferences
+	public static partial class UserPreferences
 	{
 		public static string Language {
 			get { return Storage.Load("__language__", Locale.Current); }

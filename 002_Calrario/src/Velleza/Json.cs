@@ -18,9 +18,14 @@ namespace Velleza
 			}
 		}
 
+		/// <summary>Null when the text isn't JSON.</summary>
 		public static object parse(string text) {
-			using (var doc = JsonDocument.Parse(text)) {
-				return ToValue(doc.RootElement);
+			try {
+				using (var doc = JsonDocument.Parse(text)) {
+					return ToValue(doc.RootElement);
+				}
+			} catch (JsonException) {
+				return null;
 			}
 		}
 

@@ -20,6 +20,7 @@ namespace Velleza
 		public readonly List<string> QueuedAnimations = new List<string>();
 
 		bool _initialized;
+		readonly List<PeriodicBehaviour> _behaviours = new List<PeriodicBehaviour>();
 
 		public Sprite2D Parent { get; internal set; }
 
@@ -38,6 +39,12 @@ namespace Velleza
 
 		/// <summary>Called every frame; time is the milliseconds since the previous frame.</summary>
 		public virtual void UpdateBehaviours(float time, bool isParentVisible) {
+			for (int i = 0; i < _behaviours.Count; i++)
+				_behaviours[i].Update(time);
+		}
+
+		public void AddBehaviour(PeriodicBehaviour behaviour) {
+			_behaviours.Add(behaviour);
 		}
 
 		public Point2D GlobalToLocal(float x, float y) {
@@ -107,6 +114,7 @@ namespace Velleza
 		}
 
 		public override void UpdateBehaviours(float time, bool isParentVisible) {
+			base.UpdateBehaviours(time, isParentVisible);
 			for (int i = 0; i < Children.Count; i++)
 				Children[i].Frame(time, isParentVisible);
 		}

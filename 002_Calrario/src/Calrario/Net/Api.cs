@@ -10,7 +10,7 @@ namespace Calrario.Net
 	/// the player is the logged-in one unless the caller names another.
 	/// The tasks complete on the game thread, where HttpRequest calls back.
 	/// </summary>
-	public static class Api
+	public static partial class Api
 	{
 		/// <summary>The parsed answer, or null when the request failed.</summary>
 		static Task<object> Get(string name, string query = "", long pid = 0) {

@@ -8,7 +8,7 @@ namespace Calrario.Net
 	/// one Codec-encoded object whose "c" is the command. Incoming packets reach the game thread
 	/// and go on to SocialNetwork.
 	/// </summary>
-	public class GameNetwork
+	public partial class GameNetwork
 	{
 		public const int CMD_LOGIN = 1;
 

@@ -1,0 +1,24 @@
+using System;
+
+namespace Velleza
+{
+	/// <summary>Runs its callback on the game thread every interval while its sprite is updated.</summary>
+	public class PeriodicBehaviour
+	{
+		readonly Action _callback;
+		readonly float _interval;
+		float _elapsed;
+
+		public PeriodicBehaviour(Action callback, float intervalMs) {
+			_callback = callback;
+			_interval = intervalMs;
+		}
+
+		internal void Update(float time) {
+			_elapsed += time;
+			if (_elapsed < _interval) return;
+			_elapsed = 0;
+			_callback();
+		}
+	}
+}
