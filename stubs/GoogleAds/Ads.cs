@@ -25,8 +25,11 @@ namespace Android.Gms.Ads
 		/// <summary>Whether the viewer watches a shown ad to its end, or closes it early.</summary>
 		public static bool WatchToEnd = true;
 
+		static RewardedVideoAd _rewardedVideoAd;
+
+		/// <summary>The app's one rewarded video ad.</summary>
 		public static IRewardedVideoAd GetRewardedVideoAdInstance(Context context) {
-			return new RewardedVideoAd();
+			return _rewardedVideoAd ?? (_rewardedVideoAd = new RewardedVideoAd());
 		}
 	}
 
@@ -43,7 +46,8 @@ namespace Android.Gms.Ads
 		public string AdUnitId { get; set; }
 		public AdListener AdListener { get; set; }
 		public bool IsLoaded { get; private set; }
-		public int ShowCount { get; private set; }
+		/// <summary>How many interstitials were shown in this process.</summary>
+		public static int ShowCount { get; private set; }
 
 		public void LoadAd(AdRequest request) {
 			IsLoaded = !string.IsNullOrEmpty(AdUnitId);

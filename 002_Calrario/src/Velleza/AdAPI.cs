@@ -2,9 +2,7 @@ using System;
 using Android.Gms.Ads;
 using Android.Gms.Ads.Reward;
 using Velleza;
-using Microsoft.AppCenter.Analytics;
 using Android.Runtime;
-using Xamarin.Android.Net;
 
 namespace Velleza
 {

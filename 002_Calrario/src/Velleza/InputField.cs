@@ -178,7 +178,7 @@ namespace Velleza
                     startChar++;
                 Text = text.Substring(startChar, len - startChar);
             }
-            else if (textWidth < DesiredWidth)
+            else
                 Text = text;
             if (HAlign > 0)
                 Width = Mathf.Min(DesiredWidth, textWidth);

@@ -39,6 +39,26 @@ namespace Velleza
 
         void CreateInputField()
         {
+            Keyboard.Text = Text;
+            Keyboard.Type = (KeyboardType)InputType;
+            Keyboard.MaxLength = MaxLength;
+            Keyboard.MinLength = MinLength;
+            Keyboard.Show(() =>
+            {
+                Action<Sprite2D> result = Keyboard.Canceled ? OnCancel
+                    : (MinLength != 0 && Text.Length < MinLength) || (MaxLength != 0 && Text.Length > MaxLength) ? OnInvalidLength
+                    : OnSuccess;
+                Keyboard.MaxLength = Keyboard.MinLength = 0;
+                if (result != null)
+                    result(this);
+                if (OnEnd != null)
+                    OnEnd(this);
+            }, (txt) =>
+            {
+                Text = txt;
+                if (OnChange != null)
+                    OnChange(this);
+            });
         }
     }
 }
