@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Velleza;
 using Calrario.Model;
 
@@ -77,12 +78,11 @@ namespace Calrario.Module
 					{
 						if(ListBinding!=null)
 						{
-							// GetRange(3, Count-3) needs at least three entries; with fewer it
-							// throws ArgumentException. FetchLeadersList only checks General for
-							// being non-empty.
-							ListBinding.Value = LeaderBoardModel.General.GetRange(3, LeaderBoardModel.General.Count-3);
+							// With fewer than four entries the list is empty and the podium holds
+							// what there is.
+							ListBinding.Value = LeaderBoardModel.General.Skip(3).ToList();
 						}
-						Podium.Value = LeaderBoardModel.General.GetRange(0, 3);
+						Podium.Value = LeaderBoardModel.General.Take(3).ToList();
 					}
 					break;
 				case 1:
@@ -90,9 +90,9 @@ namespace Calrario.Module
 					{
 						if(ListBinding!=null)
 						{
-							ListBinding.Value = LeaderBoardModel.Daily.GetRange(3, LeaderBoardModel.Daily.Count-3);
+							ListBinding.Value = LeaderBoardModel.Daily.Skip(3).ToList();
 						}
-						Podium.Value = LeaderBoardModel.Daily.GetRange(0, 3);
+						Podium.Value = LeaderBoardModel.Daily.Take(3).ToList();
 					}
 					break;
 				case 2:
@@ -100,9 +100,9 @@ namespace Calrario.Module
 					{
 						if(ListBinding!=null)
 						{
-							ListBinding.Value = LeaderBoardModel.Xp.GetRange(3, LeaderBoardModel.Xp.Count-3);
+							ListBinding.Value = LeaderBoardModel.Xp.Skip(3).ToList();
 						}
-						Podium.Value = LeaderBoardModel.Xp.GetRange(0, 3);
+						Podium.Value = LeaderBoardModel.Xp.Take(3).ToList();
 					}
 					break;
 			}

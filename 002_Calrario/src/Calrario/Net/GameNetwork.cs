@@ -59,6 +59,7 @@ namespace Calrario.Net
 			if (packet.ToInt("c") == CMD_LOGIN)
 				GlobalModel.myId = packet.ToInt("id");
 			SocialNetwork.I.onPacket(packet);
+			onRewardPacket(packet);
 		}
 
 		public void sendPacket(Dynamic packet) {
