@@ -182,6 +182,7 @@ namespace Calrario.Server
 				case SocialNetwork.CMD_MSG:
 					Target(me, packet);
 					break;
+				case GameNetwork.CMD_PLAYER_EVENT: PlayerEvent(me, packet); break;
 			}
 		}
 
@@ -201,6 +202,7 @@ namespace Calrario.Server
 				{ "level", p.Level }, { "money", p.Money }
 			});
 			PushToFriends(p, new Dynamic { { "online", true } });
+			LoginRewards(p);
 		}
 
 		// A player as another one sees him: FriendModel's keys.
@@ -323,6 +325,7 @@ namespace Calrario.Server
 				case "rate":
 					me.Rated = true;
 					return new Dynamic { { "isRated", true } };
+				case "leaguelist": return LeagueList(me, q["v"].ToInt());
 				default:
 					return seed[name];
 			}
