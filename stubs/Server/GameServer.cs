@@ -158,7 +158,7 @@ namespace Calrario.Server
 
 		void Handle(Client c, Dynamic packet) {
 			int cmd = packet.ToInt("c");
-			if (cmd == GameNetwork.CMD_LOGIN) {
+			if (cmd == GameNetwork.CMD_LOGIN && !packet.ContainsKey("t")) {
 				Login(c, packet.ToString("key"));
 				return;
 			}
@@ -182,6 +182,7 @@ namespace Calrario.Server
 				case SocialNetwork.CMD_MSG:
 					Target(me, packet);
 					break;
+				case (int)message.MasterMessage: Master(me, packet); break;
 			}
 		}
 
@@ -323,6 +324,9 @@ namespace Calrario.Server
 				case "rate":
 					me.Rated = true;
 					return new Dynamic { { "isRated", true } };
+				case "message": return Messages(me, q);
+				case "contact": return Contact(me, q);
+				case "mergefb": return MergeFb(me, q);
 				default:
 					return seed[name];
 			}
