@@ -1,5 +1,6 @@
 using Calrario.Model;
 using Calrario.Net;
+using Velleza;
 
 namespace Calrario.Module
 {

@@ -1,7 +1,5 @@
 using System;
 using Velleza;
-using Velleza.Utility;
-using Calrario.Core;
 using Calrario.Model;
 using Calrario.Net;
 

@@ -44,7 +44,8 @@ namespace Calrario.Module
 
         public void ConnectingPlayers(int OpCode, int targetId)
         {
-            SocialNetwork.ConnectingPlayers(OpCode, targetId);
+            FriendModel f = GlobalModel.socialModel.findFriendById(targetId);
+            SocialNetwork.ConnectingPlayers(OpCode, targetId, f == null ? null : new ProfileModel { PlayerId = f.PlayerId, AvatarId = f.AvatarId, FacebookId = f.FacebookId, Nick = f.Nick });
         }
 
         private async void MergeFacebookFriends()
