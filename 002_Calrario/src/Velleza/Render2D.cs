@@ -1,3 +1,4 @@
+// Stand-in for the engine's renderer (no GL): Render2D, Canvas and Font keep what they are asked to draw or measure.
 using System.Collections.Generic;
 using Velleza.Graphics;
 
