@@ -187,6 +187,7 @@ namespace Calrario.Server
 
 		void Login(Client c, string key) {
 			var p = players.Values.FirstOrDefault(x => x.Key == key);
+			bool created = p == null;
 			if (p == null) {
 				p = new Player { Id = players.Keys.DefaultIfEmpty(0).Max() + 1, Key = key, Level = 1, Money = 1000 };
 				p.Name = "Guest" + p.Id;
@@ -198,7 +199,7 @@ namespace Calrario.Server
 			p.Props = new Dynamic();
 			Send(c, new Dynamic {
 				{ "c", GameNetwork.CMD_LOGIN }, { "id", p.Id }, { "name", p.Name }, { "avatar", p.Avatar },
-				{ "level", p.Level }, { "money", p.Money }
+				{ "level", p.Level }, { "money", p.Money }, { "new", created }
 			});
 			PushToFriends(p, new Dynamic { { "online", true } });
 		}

@@ -4,7 +4,7 @@ using Velleza;
 namespace Calrario
 {
 	/// <summary>The game: publishes the social model's changes to the tags the modules listen on.</summary>
-	public partial class CalrarioController
+	public partial class CalrarioController : Game
 	{
 		public const string FriendListTag = "FriendListModule:FriendList";
 		public const string BlockedFriendListTag = "BlockedFriendListModule:BlockedFriendList";

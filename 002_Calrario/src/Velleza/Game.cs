@@ -8,5 +8,13 @@ namespace Velleza {
 		public virtual bool BackPressed() {
 			return false;
 		}
+
+		/// <summary>The game's start, on the game thread at the game view's first frame.</summary>
+		public virtual void Start() {
+		}
+
+		/// <summary>Every frame, on the game thread, before the stage.</summary>
+		public virtual void Update() {
+		}
 	}
 }

@@ -57,7 +57,7 @@ namespace Calrario.Net
 		void onPacket(Dynamic packet) {
 			PacketSend = false;
 			if (packet.ToInt("c") == CMD_LOGIN)
-				GlobalModel.myId = packet.ToInt("id");
+				onLogin(packet);
 			SocialNetwork.I.onPacket(packet);
 		}
 
@@ -74,7 +74,7 @@ namespace Calrario.Net
 			I.sendPacket(args);
 		}
 
-		/// <summary>Logs in as the device's key; the answer carries the player's id.</summary>
+		/// <summary>Logs in as the device's key; the answer carries the player (see onLogin).</summary>
 		public static void sendLogin(string key, LoginType type) {
 			sendByInstance(CMD_LOGIN, new Dynamic { { "key", key }, { "type", (int)type } });
 		}

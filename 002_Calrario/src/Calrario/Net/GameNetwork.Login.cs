@@ -1,0 +1,20 @@
+using System;
+using Velleza;
+
+namespace Calrario.Net
+{
+	public partial class GameNetwork
+	{
+		/// <summary>Raised with the login answer once it has filled GlobalModel.</summary>
+		public Action<Dynamic> OnLogin;
+
+		void onLogin(Dynamic answer) {
+			GlobalModel.myId = answer.ToInt("id");
+			GlobalModel.myNick = answer.ToString("name");
+			GlobalModel.myAvatarId = answer.ToInt("avatar");
+			GlobalModel.myLevelId = answer.ToInt("level");
+			GlobalModel.myMoney = answer.ToLong("money");
+			OnLogin?.Invoke(answer);
+		}
+	}
+}
