@@ -11,7 +11,7 @@ namespace Calrario
 		const int RateFirstDayPlays = 3, RatePlays = 10, RateRemindDays = 3;
 
 		public override void Start() {
-			Notification.Setup(new Notification());
+			Notification.Setup(new ModuleNotification());
 			FPSCounter.Init(new string[0]);
 			var net = GameNetwork.I;
 			net.OnConnect = () => GameNetwork.sendLogin(Key.Value, UserPreferences.LastLoginType);

@@ -3,11 +3,9 @@ using Calrario.Model;
 
 namespace Calrario
 {
-	/// <summary>The player's profile and the friend counters that the social modules show.</summary>
+	/// <summary>The friend counters that the social modules show.</summary>
 	public static partial class GlobalModel
 	{
-		public static string myNick;
-		public static int myAvatarId, myLevelId;
 		/// <summary>Unread messages in the contact thread (chat with id 0).</summary>
 		public static int UnreadContactMessageCount;
 

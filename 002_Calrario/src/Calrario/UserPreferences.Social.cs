@@ -9,10 +9,5 @@ namespace Calrario
 			get { return Storage.Load<string>("__usermail__"); }
 			set { Storage.Save("__usermail__", value); }
 		}
-
-		public static LoginType LastLoginType {
-			get { return (LoginType)Storage.Load("__logintype__", (int)LoginType.Guest); }
-			set { Storage.Save("__logintype__", (int)value); }
-		}
 	}
 }
