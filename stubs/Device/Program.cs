@@ -9,9 +9,10 @@ namespace StandIn
 	public static class Program
 	{
 		/// <summary>
-		/// Arguments: [--server] [--manifest AndroidManifest.xml] [commands file]. With --server the stand-in
-		/// game server runs in this process where the app's settings (ServerConfig) look for it.
-		/// Commands come from the file, else from standard input.
+		/// Arguments: [--server] [--device name] [--manifest AndroidManifest.xml] [commands file]. With --server
+		/// the stand-in game server runs in this process where the app's settings (ServerConfig) look for it.
+		/// --device names another device: its own Android id and its own storage. Commands come from the
+		/// file, else from standard input.
 		/// </summary>
 		public static void Main(string[] args) {
 			string manifest = Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml"), commands = null;
@@ -21,6 +22,10 @@ namespace StandIn
 					server = new GameServer(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
 					server.Start(ServerConfig.Port, new Uri(ServerConfig.ApiUrl).Port);
 					Console.WriteLine("server on tcp " + server.TcpPort + ", api " + server.ApiUrl);
+				} else if (args[i] == "--device") {
+					string name = args[++i];
+					Android.Provider.Settings.Secure.Values[Android.Provider.Settings.Secure.AndroidId] = name;
+					Velleza.Storage.Folder = Path.Combine(Velleza.Storage.Folder, "device-" + name);
 				} else if (args[i] == "--manifest") manifest = args[++i];
 				else commands = args[i];
 			}
