@@ -158,7 +158,7 @@ namespace Calrario.Server
 
 		void Handle(Client c, Dynamic packet) {
 			int cmd = packet.ToInt("c");
-			if (cmd == GameNetwork.CMD_LOGIN) {
+			if (cmd == GameNetwork.CMD_LOGIN && !packet.ContainsKey("t")) {
 				Login(c, packet.ToString("key"));
 				return;
 			}
@@ -183,11 +183,13 @@ namespace Calrario.Server
 					Target(me, packet);
 					break;
 				case GameNetwork.CMD_PLAYER_EVENT: PlayerEvent(me, packet); break;
+				case (int)message.MasterMessage: Master(me, packet); break;
 			}
 		}
 
 		void Login(Client c, string key) {
 			var p = players.Values.FirstOrDefault(x => x.Key == key);
+			bool created = p == null;
 			if (p == null) {
 				p = new Player { Id = players.Keys.DefaultIfEmpty(0).Max() + 1, Key = key, Level = 1, Money = 1000 };
 				p.Name = "Guest" + p.Id;
@@ -199,7 +201,7 @@ namespace Calrario.Server
 			p.Props = new Dynamic();
 			Send(c, new Dynamic {
 				{ "c", GameNetwork.CMD_LOGIN }, { "id", p.Id }, { "name", p.Name }, { "avatar", p.Avatar },
-				{ "level", p.Level }, { "money", p.Money }
+				{ "level", p.Level }, { "money", p.Money }, { "new", created }
 			});
 			PushToFriends(p, new Dynamic { { "online", true } });
 			LoginRewards(p);
@@ -326,6 +328,9 @@ namespace Calrario.Server
 					me.Rated = true;
 					return new Dynamic { { "isRated", true } };
 				case "leaguelist": return LeagueList(me, q["v"].ToInt());
+				case "message": return Messages(me, q);
+				case "contact": return Contact(me, q);
+				case "mergefb": return MergeFb(me, q);
 				default:
 					return seed[name];
 			}
