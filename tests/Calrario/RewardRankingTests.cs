@@ -49,6 +49,8 @@ namespace Tests.Calrario
 				var log = new Log();
 				var board = Board(log);
 				log.Wait("loaded");
+				// OnLoaded comes just before the first tab is drawn.
+				Game.Pump(() => board.Podium.Value != null);
 				Assert.Equal(3, ((List<LeaderBoardRow>)board.Podium.Value).Count);
 				Assert.Single((List<LeaderBoardRow>)board.ListBinding.Value);
 				var console = Console.Out;

@@ -96,6 +96,7 @@ namespace Tests.Calrario
 				log.Wait("error");
 				log.Wait("ready", 2);
 				Assert.Equal("init start ready claim pause error refreshing refreshed start ready", log.ToString());
+				Game.Pump(() => bonus.QueuedAnimations.Count == 8);
 				Assert.Equal(new[] { "Bonus:Init", "Bonus:Start", "Bonus:Ready", "Bonus:Claim", "Bonus:Pause", "Bonus:ClaimError", "Bonus:Start", "Bonus:Ready" }, bonus.QueuedAnimations);
 			}
 		}
