@@ -44,8 +44,8 @@ namespace Calrario.Model
 
 		/// <summary>The claim that came for this bonus and was not yet shown, taken once.</summary>
 		public static BonusClaimInfo GetBonusClaimInfo(string id) {
-			BonusClaimInfo claim;
-			if (_claims.TryGetValue(id, out claim)) _claims.Remove(id);
+			BonusClaimInfo claim = null;
+			if (id != null && _claims.TryGetValue(id, out claim)) _claims.Remove(id);
 			return claim;
 		}
 
