@@ -24,6 +24,7 @@ namespace Calrario.Server
 		readonly Dictionary<int, int> dailyDay = new Dictionary<int, int>();
 		readonly Dictionary<int, long> dailyAt = new Dictionary<int, long>();
 		readonly Dictionary<int, List<Dynamic>> events = new Dictionary<int, List<Dynamic>>();
+		readonly HashSet<string> promoted = new HashSet<string>();
 
 		long Now => clock.ElapsedMilliseconds;
 
@@ -32,13 +33,15 @@ namespace Calrario.Server
 			return (int)Math.Max(0, (at - Now + 999) / 1000);
 		}
 
-		// After the login answer: the player's bonuses, daily bonus, events and promotions.
+		// After the login answer: the player's bonuses, daily bonus, events, and the promotions he
+		// has not had yet.
 		void LoginRewards(Player p) {
 			Send(p.Conn, new Dynamic { { "c", GameNetwork.CMD_BONUS }, { "b", Bonuses(p.Id).Select(b => (object)View(b)).ToList() } });
 			Send(p.Conn, Daily(p.Id));
 			Send(p.Conn, Events(p.Id));
 			foreach (var promo in seed.ToList<object>("promotions") ?? new List<object>())
-				Send(p.Conn, new Dynamic { { "c", GameNetwork.CMD_PROMOTION }, { "p", promo } });
+				if (promoted.Add(p.Id + ":" + promo.ToString("id")))
+					Send(p.Conn, new Dynamic { { "c", GameNetwork.CMD_PROMOTION }, { "p", promo } });
 		}
 
 		// CMD_PLAYER_EVENT: "e" names the event, "a" holds its arguments.
