@@ -2,7 +2,10 @@ using System;
 
 namespace Velleza
 {
-	/// <summary>Runs its callback on the game thread every interval while its sprite is updated.</summary>
+	/// <summary>
+	/// Runs its callback on the game thread at its sprite's first update, then every interval while
+	/// the sprite is updated.
+	/// </summary>
 	public class PeriodicBehaviour
 	{
 		readonly Action _callback;
@@ -11,7 +14,7 @@ namespace Velleza
 
 		public PeriodicBehaviour(Action callback, float intervalMs) {
 			_callback = callback;
-			_interval = intervalMs;
+			_interval = _elapsed = intervalMs;
 		}
 
 		internal void Update(float time) {
