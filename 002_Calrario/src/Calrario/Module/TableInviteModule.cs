@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Velleza;
-using Velleza.Utility;
 using Calrario.Core;
 using Calrario.Model;
 

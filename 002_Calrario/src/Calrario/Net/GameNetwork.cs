@@ -58,6 +58,7 @@ namespace Calrario.Net
 			PacketSend = false;
 			if (packet.ToInt("c") == CMD_LOGIN)
 				GlobalModel.myId = packet.ToInt("id");
+			onLobbyPacket(packet);
 			SocialNetwork.I.onPacket(packet);
 		}
 

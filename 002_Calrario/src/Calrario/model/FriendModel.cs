@@ -17,6 +17,12 @@ namespace Calrario.Model
 		public string LastPlayed { get; set; }
 		public int WinCount { get; set; }
 		public int LostCount { get; set; }
+		/// <summary>The table the friend sits at, null when he sits at none.</summary>
+		public int? TableId { get; set; }
+		public long Money { get; set; }
+		public string Country { get; set; }
+		public int LevelId { get; set; }
+		public bool IsGinner { get; set; }
 
 		/// <summary>A request either way that is not answered yet.</summary>
 		public bool IsPending => RelationTypeId == ProfileModel.RelationType.Requested || RelationTypeId == ProfileModel.RelationType.Pending;
@@ -37,6 +43,11 @@ namespace Calrario.Model
 			if (d.Contains("played")) LastPlayed = json.ToString("played");
 			if (d.Contains("win")) WinCount = json.ToInt("win");
 			if (d.Contains("lost")) LostCount = json.ToInt("lost");
+			if (d.Contains("table")) TableId = json.ToObject("table") == null ? (int?)null : json.ToInt("table");
+			if (d.Contains("money")) Money = json.ToLong("money");
+			if (d.Contains("country")) Country = json.ToString("country");
+			if (d.Contains("level")) LevelId = json.ToInt("level");
+			if (d.Contains("isGinner")) IsGinner = json.ToBool("isGinner");
 		}
 
 		public override object Serialize() {
