@@ -158,13 +158,20 @@ namespace Calrario.Server
 
 		void Handle(Client c, Dynamic packet) {
 			int cmd = packet.ToInt("c");
-			if (cmd == GameNetwork.CMD_LOGIN) {
+			if (cmd == GameNetwork.CMD_LOGIN && !packet.ContainsKey("t")) {
 				Login(c, packet.ToString("key"));
 				return;
 			}
 			var me = c.Player;
 			if (me == null) return;
+			if (cmd == MASTER && packet.ToInt("t") == TABLE) TableMessage(me, packet);
 			switch (cmd) {
+				case GameNetwork.CMD_LOBBY_LIST: Lobby(me, cmd, packet); break;
+				case GameNetwork.CMD_JOIN_LOBBY: Lobby(me, cmd, packet); break;
+				case GameNetwork.CMD_TABLE_LIST: Lobby(me, cmd, packet); break;
+				case GameNetwork.CMD_SITDOWN: Lobby(me, cmd, packet); break;
+				case GameNetwork.CMD_AVAILABLE_PLAYERS: Lobby(me, cmd, packet); break;
+				case GameNetwork.CMD_TABLE_INVITE: Lobby(me, cmd, packet); break;
 				case SocialNetwork.CMD_FRIENDLIST:
 					Send(c, new Dynamic { { "c", SocialNetwork.CMD_FRIENDLIST }, { "f", Friends(me.Id) } });
 					Send(c, new Dynamic { { "c", SocialNetwork.CMD_BLOCKED_FRIENDLIST }, { "bf", Blocked(me.Id).Select(id => (object)View(me.Id, players[id])).ToList() } });
