@@ -9,8 +9,8 @@ namespace Calrario.Server
 {
 	public partial class GameServer
 	{
-		// The master message (command 1) of type 2 goes to the sender's table: chat or a gift.
-		const int MASTER = 1, TABLE = 2;
+		// The master message of type 2 goes to the sender's table: chat or a gift.
+		const int TABLE = 2;
 
 		class Table
 		{

@@ -164,7 +164,7 @@ namespace Calrario.Server
 			}
 			var me = c.Player;
 			if (me == null) return;
-			if (cmd == MASTER && packet.ToInt("t") == TABLE) TableMessage(me, packet);
+			if (cmd == (int)message.MasterMessage && packet.ToInt("t") == TABLE) TableMessage(me, packet);
 			switch (cmd) {
 				case GameNetwork.CMD_LOBBY_LIST: Lobby(me, cmd, packet); break;
 				case GameNetwork.CMD_JOIN_LOBBY: Lobby(me, cmd, packet); break;
@@ -189,11 +189,13 @@ namespace Calrario.Server
 				case SocialNetwork.CMD_MSG:
 					Target(me, packet);
 					break;
+				case (int)message.MasterMessage: Master(me, packet); break;
 			}
 		}
 
 		void Login(Client c, string key) {
 			var p = players.Values.FirstOrDefault(x => x.Key == key);
+			bool created = p == null;
 			if (p == null) {
 				p = new Player { Id = players.Keys.DefaultIfEmpty(0).Max() + 1, Key = key, Level = 1, Money = 1000 };
 				p.Name = "Guest" + p.Id;
@@ -205,7 +207,7 @@ namespace Calrario.Server
 			p.Props = new Dynamic();
 			Send(c, new Dynamic {
 				{ "c", GameNetwork.CMD_LOGIN }, { "id", p.Id }, { "name", p.Name }, { "avatar", p.Avatar },
-				{ "level", p.Level }, { "money", p.Money }
+				{ "level", p.Level }, { "money", p.Money }, { "new", created }
 			});
 			PushToFriends(p, new Dynamic { { "online", true } });
 		}
@@ -330,6 +332,9 @@ namespace Calrario.Server
 				case "rate":
 					me.Rated = true;
 					return new Dynamic { { "isRated", true } };
+				case "message": return Messages(me, q);
+				case "contact": return Contact(me, q);
+				case "mergefb": return MergeFb(me, q);
 				default:
 					return seed[name];
 			}

@@ -5,7 +5,7 @@ using Velleza;
 
 namespace Calrario
 {
-	/// <summary>The lobbies, the joined lobby's tables, the player's table and money.</summary>
+	/// <summary>The lobbies, the joined lobby's tables and the player's table.</summary>
 	public static partial class GlobalModel
 	{
 		/// <summary>The lobbies as the server last sent them: id, name, total (players in it), params.</summary>
@@ -18,7 +18,6 @@ namespace Calrario
 		public static int LobbyIndex = -1;
 		/// <summary>The lobby the player last asked to join or to see.</summary>
 		public static string RequestedLobbyId { get; set; }
-		public static long myMoney;
 		public static bool chatBan;
 		public static TableModel tableModel = new TableModel();
 

@@ -45,7 +45,6 @@ namespace Calrario.Net
 		static void onLobbyPacket(Dynamic packet) {
 			switch (packet.ToInt("c")) {
 				case CMD_LOGIN:
-					GlobalModel.myMoney = packet.ToLong("money");
 					loadProducts();
 					break;
 				case CMD_LOBBY_LIST:
