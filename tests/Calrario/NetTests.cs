@@ -62,7 +62,8 @@ namespace Tests.Calrario
 				Assert.Null(social.findFriendById(3));
 				Assert.True(BlockManager.IsBlocked(3));
 				Assert.False(BlockManager.IsBlocked(4));
-				Assert.Equal(new List<float> { 3 }, Game.Await(Api.GetBlockedPlayerIds()));
+				// The server takes the packets in their own time; its API then answers from the new state.
+				Game.Pump(() => string.Join(",", Game.Await(Api.GetBlockedPlayerIds())) == "3");
 				friend.Dispose();
 			}
 		}
