@@ -109,7 +109,9 @@ namespace StandIn
 		void Open(string name, string[] args) {
 			var type = new[] { "Calrario.Module." + name, name }.SelectMany(n => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(n)))
 				.FirstOrDefault(t => t != null && typeof(Sprite2D).IsAssignableFrom(t)) ?? throw new ArgumentException("no module " + name);
-			object[] script = args.Select(a => Json.parse(a) ?? a).ToArray();
+			// Name=value sets the module's field or property of that name, as the screen's XML attributes do.
+			var layout = args.Where(a => a.Contains('=') && type.GetMember(a.Split('=')[0]).Length > 0).ToArray();
+			object[] script = args.Except(layout).Select(a => Json.parse(a) ?? a).ToArray();
 			Sprite2D module = null;
 			OnGame(() => {
 				Script.Args = script;
@@ -129,6 +131,12 @@ namespace StandIn
 						f.SetValue(module, view);
 						(module as Group2D)?.AddChild(view);
 					}
+				}
+				foreach (var a in layout) {
+					string member = a.Substring(0, a.IndexOf('=')), text = a.Substring(a.IndexOf('=') + 1);
+					var f = type.GetField(member);
+					if (f != null) f.SetValue(module, Convert(text, f.FieldType));
+					else type.GetProperty(member).SetValue(module, Convert(text, type.GetProperty(member).PropertyType));
 				}
 				if (Scene2D.currentScene == null) Scene2D.currentScene = new Scene2D();
 				Scene2D.currentScene.AddChild(module);
