@@ -92,6 +92,7 @@ namespace Calrario.Server
 			http.Start();
 			new Thread(AcceptLoop) { IsBackground = true }.Start();
 			new Thread(HttpLoop) { IsBackground = true }.Start();
+			new Thread(KeepAlive) { IsBackground = true }.Start();
 		}
 
 		public void Dispose() {
@@ -99,6 +100,15 @@ namespace Calrario.Server
 			tcp?.Stop();
 			http?.Close();
 			lock (gate) foreach (var p in players.Values) p.Conn?.Tcp.Close();
+		}
+
+		// The client ends a connection that reads nothing for 30 s, so every connection hears from
+		// the server (command 0, which the client ignores) at least every 10 s.
+		void KeepAlive() {
+			while (!stopped) {
+				Thread.Sleep(10000);
+				lock (gate) foreach (var p in players.Values) Send(p.Conn, new Dynamic { { "c", 0 } });
+			}
 		}
 
 		void AcceptLoop() {
