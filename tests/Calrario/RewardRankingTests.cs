@@ -24,6 +24,9 @@ namespace Tests.Calrario
 		public void Dispose() {
 			Scene2D.currentScene = null;
 			Script.Args = new object[0];
+			// A league fetch still on its way is answered for this test's player: let it land
+			// before the next test logs in as another.
+			System.Threading.Thread.Sleep(300);
 		}
 
 		LeaderBoardModule Board(Log log) {
