@@ -192,7 +192,7 @@ namespace Tests.Calrario
 				On(() => chat.SendMessage());
 				Type(" hello ");
 				Heard(baris, p => p?.ToInt("unreadcount") == 1);
-				Assert.Equal("hello", Messages(chat).Last().Text);
+				Game.Pump(() => Messages(chat).Last().Text == "hello");
 				Game.Pump(() => Game.Await(Api.FetchFriendMessages(2)).LastOrDefault()?.Text == "hello");
 
 				On(() => chat.SendMessage("x"));
