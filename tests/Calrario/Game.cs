@@ -32,6 +32,18 @@ namespace Tests.Calrario
 			}
 		}
 
+		/// <summary>Runs the action on the game thread, as the device's taps do, and waits for it.</summary>
+		public static void On(Action action) {
+			bool done = false;
+			Exception error = null;
+			Threading.RunOnGameThread(() => {
+				try { action(); } catch (Exception e) { error = e; }
+				done = true;
+			});
+			Pump(() => done);
+			if (error != null) throw new Exception("on the game thread", error);
+		}
+
 		public static T Await<T>(System.Threading.Tasks.Task<T> task) {
 			Pump(() => task.IsCompleted);
 			return task.Result;

@@ -33,24 +33,12 @@ namespace Tests.Calrario
 			GC.WaitForPendingFinalizers();
 			Game.Login("device-1");
 			Game.Pump(() => GlobalModel.myMoney == 12500 && ProductModel.ProductList.Count == 2);
-			On(() => Scene2D.currentScene = new Scene2D());
+			Game.On(() => Scene2D.currentScene = new Scene2D());
 		}
 
 		public void Dispose() {
-			On(() => Scene2D.currentScene = null);
+			Game.On(() => Scene2D.currentScene = null);
 			server.Dispose();
-		}
-
-		/// <summary>Runs the action on the game thread and waits for it.</summary>
-		static void On(Action action) {
-			Exception error = null;
-			bool done = false;
-			Threading.RunOnGameThread(() => {
-				try { action(); } catch (Exception e) { error = e; }
-				done = true;
-			});
-			Game.Pump(() => done);
-			if (error != null) throw new Exception("on the game thread", error);
 		}
 
 		/// <summary>Adds the module to the scene, as a screen does; the next frame inits it.</summary>
@@ -59,7 +47,7 @@ namespace Tests.Calrario
 				list.Xml = "item.xml";
 				list.Container = new Group2D();
 			}
-			On(() => Scene2D.currentScene.AddChild(module));
+			Game.On(() => Scene2D.currentScene.AddChild(module));
 			return module;
 		}
 
@@ -68,7 +56,7 @@ namespace Tests.Calrario
 		/// <summary>Waits until the condition holds, checked on the game thread where the modules change.</summary>
 		static void Until(Func<bool> condition) {
 			bool holds = false;
-			Game.Pump(() => { On(() => holds = condition()); return holds; });
+			Game.Pump(() => { Game.On(() => holds = condition()); return holds; });
 		}
 
 		static List<int> Ids(object list) => ((List<object>)list).Select(t => t.ToInt("id")).ToList();
@@ -78,7 +66,7 @@ namespace Tests.Calrario
 			Until(() => GlobalModel.lobbyList.Count == 3);
 			GameNetwork.sendJoinLobby("1");
 			Until(() => GlobalModel.lobbyId == "1" && GlobalModel.tableList.Exists(t => t.ToInt("id") == table));
-			On(() => GameNetwork.sendSitdown("1", GlobalModel.tableList.FindIndex(t => t.ToInt("id") == table), seat));
+			Game.On(() => GameNetwork.sendSitdown("1", GlobalModel.tableList.FindIndex(t => t.ToInt("id") == table), seat));
 			Until(() => GlobalModel.tableModel.seats.Count > seat && !GlobalModel.tableModel.isSeatEmpty(seat));
 		}
 
@@ -98,18 +86,18 @@ namespace Tests.Calrario
 			Until(() => (int)m.LobbyCount.Value == 3);
 			Assert.Equal("Masters", m.Lobby.Value.ToString("name"));
 			var first = GlobalModel.lobbyList;
-			On(() => m.UpdateBehaviours(30000, true));
+			Game.On(() => m.UpdateBehaviours(30000, true));
 			Until(() => GlobalModel.lobbyList != first);
 
-			On(() => m.JoinLobby(2));
+			Game.On(() => m.JoinLobby(2));
 			Assert.False((bool)m.IsEligible.Value);
 			Assert.Empty((List<object>)tables.Value);
 			tables.Value = null;
-			On(() => m.JoinLobby(2));
+			Game.On(() => m.JoinLobby(2));
 			Assert.Null(tables.Value);
-			On(() => m.JoinLobby(1));
+			Game.On(() => m.JoinLobby(1));
 			Until(() => GlobalModel.lobbyId == "2" && log.Contains("change"));
-			On(() => { m.JoinLobby(1); m.JoinLobby(1, true); });
+			Game.On(() => { m.JoinLobby(1); m.JoinLobby(1, true); });
 			Until(() => log.Count == 5);
 			Assert.Equal(new[] { "init", "joining", "change", "joining", "change" }, log);
 			Assert.Equal(("Masters", 1), (GlobalModel.lobbyName, m.CurrentLobby.Value.ToInt("Id")));
@@ -126,7 +114,7 @@ namespace Tests.Calrario
 			Assert.Equal((100L, 0L, true, false, 0L), ((long)m.Entry.Value, (long)m.EntryMinLevel.Value, (bool)m.IsEligible.Value, (bool)m.IsEmpty.Value, (long)m.EntryStatus.Value));
 
 			m.CurrentIndex = 1;
-			On(() => Binding.DispatchByTag(TableListModule.TableListTag, new List<object> { new Dynamic { { "id", 12 } }, new Dynamic { { "id", 11 } } }));
+			Game.On(() => Binding.DispatchByTag(TableListModule.TableListTag, new List<object> { new Dynamic { { "id", 12 } }, new Dynamic { { "id", 11 } } }));
 			Assert.Equal(new[] { 11, 12, -1, -1 }, Ids(m.ListBinding.Value));
 
 			GlobalModel.RequestedLobbyId = "2";
@@ -134,7 +122,7 @@ namespace Tests.Calrario
 			Until(() => m.ListBinding?.Value != null && Ids(m.ListBinding.Value).SequenceEqual(new[] { 21, -1, -1, -1 }));
 			Assert.Equal((1000L, 3L, 1), ((long)m.Entry.Value, (long)m.EntryMinLevel.Value, ((ProductModel)m.EntryMinProduct.Value).ProductGroupId));
 
-			On(() => m.SitDownTable(0, "seat2"));
+			Game.On(() => m.SitDownTable(0, "seat2"));
 			Until(() => GlobalModel.tableModel.seats.Count == 4 && !GlobalModel.tableModel.isSeatEmpty(2));
 			Assert.Equal(1, GlobalModel.tableModel.seats[2].ToInt("id"));
 		}
@@ -153,7 +141,7 @@ namespace Tests.Calrario
 			var list = (List<TableInviteModel>)m.ListBinding.Value;
 			Assert.Equal(new[] { ("Baris", true), ("Guest", false) }, list.Select(p => (p.Nick.Substring(0, 5), p.IsFriend)));
 
-			On(() => m.InviteToTable(list[1]));
+			Game.On(() => m.InviteToTable(list[1]));
 			Assert.True(list[1].IsInvited);
 			Assert.Equal("Ayla", guest.Next(p => p.ToInt("c") == GameNetwork.CMD_TABLE_INVITE).ToString("name"));
 			var asked = TableInviteModule.LastCheckTime;
@@ -181,20 +169,20 @@ namespace Tests.Calrario
 			var lines = (List<Dynamic>)m.ListBinding.Value;
 			peer.Send(1, new Dynamic { { "t", 2 }, { "chat", "selam" } });
 			Until(() => lines.Count == 1);
-			On(() => { m.SendQuickMessage(0); m.SendQuickMessage(1); });
+			Game.On(() => { m.SendQuickMessage(0); m.SendQuickMessage(1); });
 			Until(() => lines.Count == 2);
 			System.Threading.Thread.Sleep(300);
-			On(m.SendMessage);
+			Game.On(m.SendMessage);
 			Type("  iyi oyunlar ");
 			Until(() => lines.Count == 3);
 			Assert.Equal(0, Keyboard.MaxLength);
 
-			On(() => BlockManager.AddId(2));
+			Game.On(() => BlockManager.AddId(2));
 			peer.Send(1, new Dynamic { { "t", 2 }, { "chat", "blocked" } });
 			peer.Next(p => p.ToString("text") == "blocked");
-			On(() => m.SendCustomMessage("son"));
+			Game.On(() => m.SendCustomMessage("son"));
 			Until(() => lines.Count == 4);
-			On(() => { BlockManager.RemoveId(2); m.AddLocalMessage("Ayla won"); });
+			Game.On(() => { BlockManager.RemoveId(2); m.AddLocalMessage("Ayla won"); });
 			Assert.Equal(new[] { "Baris:selam:0", "Ayla:" + Locale.get("tableChatQuickMessage0") + ":1", "Ayla:iyi oyunlar:1", "Ayla:son:1", ">>>>>>:Ayla won:" },
 				lines.Select(l => l.ToString("Nick") + ":" + l.ToString("Message") + ":" + l.ToString("PlayerIndex")));
 
@@ -223,11 +211,11 @@ namespace Tests.Calrario
 			Until(() => log.Count == 3);
 			Assert.Equal(new[] { "Tea", "Rose" }, ((List<GiftModel>)m.ListBinding.Value).Select(g => g.DescriptionEn));
 			var money = Open(new LobbyListModule { OnMoneyUpdate = Log("money") });
-			On(() => m.SendGift(1, 50));
+			Game.On(() => m.SendGift(1, 50));
 			Until(() => GlobalModel.myMoney == 12450);
-			On(() => m.SendGiftToAll(2, 500));
+			Game.On(() => m.SendGiftToAll(2, 500));
 			Until(() => GlobalModel.myMoney == 11450);
-			On(() => { GlobalModel.myMoney = 900; m.SendGiftToAll(2, 500); m.SendGift(2, 1000); });
+			Game.On(() => { GlobalModel.myMoney = 900; m.SendGiftToAll(2, 500); m.SendGift(2, 1000); });
 			Assert.Equal(new[] { "error", "error", "loaded", "money", "money", "poor", "poor" }, log);
 		}
 

@@ -42,7 +42,7 @@ namespace Tests.Calrario
 				var log = new Log();
 				var board = Board(log);
 				log.Wait("error");
-				Tap(() => board.SetTab(1));
+				Game.On(() => board.SetTab(1));
 				Assert.Equal(2, log.Count("error"));
 				Assert.Equal(0, board.ActiveTab.Value);
 			}
@@ -60,7 +60,7 @@ namespace Tests.Calrario
 				var output = new StringWriter();
 				Console.SetOut(output);
 				try {
-					Tap(() => board.SetTab(1));
+					Game.On(() => board.SetTab(1));
 				} finally {
 					Console.SetOut(console);
 				}
@@ -110,12 +110,12 @@ namespace Tests.Calrario
 				var league = Open(new LeagueModule { SelfUpdate = true, OnFirstFetch = log.On("first"), OnLeagueFinish = log.On("finish"), OnLeagueChanged = log.On("changed") });
 				log.Wait("first");
 				Thread.Sleep(1100);
-				Tap(() => league.FetchGroup(false, true));
+				Game.On(() => league.FetchGroup(false, true));
 				log.Wait("finish");
 				Assert.Equal(0, league.Remaining.Value);
 				Thread.Sleep(1000);
 				// What the module polls while the league restarts.
-				Tap(() => league.FetchGroup(false, true, true));
+				Game.On(() => league.FetchGroup(false, true, true));
 				log.Wait("changed");
 				Assert.Equal(1, league.PrevRank.Value);
 				Assert.Equal("III", ((MyLeagueInfoModel)league.PrevLeagueInfo.Value).Division);

@@ -42,13 +42,6 @@ namespace Tests.Calrario
 			return module;
 		}
 
-		/// <summary>Runs the action on the game thread, as a tap does, and waits for it.</summary>
-		internal static void Tap(Action action) {
-			bool done = false;
-			Threading.RunOnGameThread(() => { action(); done = true; });
-			Game.Pump(() => done);
-		}
-
 		/// <summary>The callbacks a module raised, by name, in order.</summary>
 		internal class Log
 		{
@@ -89,10 +82,10 @@ namespace Tests.Calrario
 				log.Wait("ready");
 				Assert.Equal(150L, bonus.AdBonus.Value);
 				Assert.Equal(100L, bonus.ClaimedMoney.Value);
-				Tap(() => { bonus.Claim(); bonus.Claim(); });
+				Game.On(() => { bonus.Claim(); bonus.Claim(); });
 				log.Wait("pause");
 				Assert.Equal(100L, ((BonusClaimInfo)bonus.ClaimInfo.Value).Money);
-				Tap(() => bonus.Claim());
+				Game.On(() => bonus.Claim());
 				log.Wait("error");
 				log.Wait("ready", 2);
 				Assert.Equal("init start ready claim pause error refreshing refreshed start ready", log.ToString());
@@ -139,7 +132,7 @@ namespace Tests.Calrario
 				Assert.Equal(typeof(ClaimableBonusModel), daily.ClaimableBonus.Value);
 				Assert.Equal(new List<long> { 100, 200, 300, 500, 1000 }, (List<long>)daily.ListBinding.Value);
 				Assert.True(ClaimableBonusModel.IsAvailable);
-				Tap(() => daily.Claim());
+				Game.On(() => daily.Claim());
 				Game.Pump(() => 100L.Equals(daily.ClaimBonusBinding.Value));
 				Assert.Equal(200, ClaimableBonusModel.Bonus);
 				Assert.Equal(1, ClaimableBonusModel.BonusIndex);
@@ -156,7 +149,7 @@ namespace Tests.Calrario
 				var events = Open(new EventModule { Xml = "event.xml", Container = new Sprite2D() });
 				Game.Pump(() => events.ListBinding != null);
 				Assert.Same(EventModel.GetEvents(), events.ListBinding.Value);
-				Tap(() => events.ClaimEvent(1));
+				Game.On(() => events.ClaimEvent(1));
 				Game.Pump(() => EventModel.GetEvents()[0].ToBool("claimed"));
 			}
 		}
@@ -177,13 +170,13 @@ namespace Tests.Calrario
 				Notification.Setup(shown);
 				var log = new Log();
 				var promotion = Open(new PromotionModule { OnReady = log.On("ready") });
-				Tap(() => { });
-				Tap(() => { });
+				Game.On(() => { });
+				Game.On(() => { });
 				UserPreferences.Language = "en";
 				Game.Login("device-2");
 				log.Wait("ready");
 				shown.Clear();
-				Tap(() => promotion.Consume());
+				Game.On(() => promotion.Consume());
 				Assert.Equal("Weekend chips", shown.Params["Title"]);
 			}
 		}

@@ -24,21 +24,9 @@ namespace Tests.Calrario
 			Scene2D.currentScene = null;
 		}
 
-		/// <summary>Runs on the game thread, as the device's taps do.</summary>
-		static void On(Action action) {
-			bool done = false;
-			Exception error = null;
-			Threading.RunOnGameThread(() => {
-				try { action(); } catch (Exception e) { error = e; }
-				done = true;
-			});
-			Game.Pump(() => done);
-			if (error != null) throw new Exception("on the game thread", error);
-		}
-
 		/// <summary>Opens a module with its script args, an item layout and a container for its list.</summary>
 		T Open<T>(T module, params object[] args) where T : Sprite2D {
-			On(() => {
+			Game.On(() => {
 				Script.Args = args;
 				if (module is ListModule list) {
 					list.Xml = "item.xml";
@@ -58,7 +46,7 @@ namespace Tests.Calrario
 			var blocked = new Binding(null, CalrarioController.BlockedFriendListTag);
 			GlobalModel.socialModel = new SocialModel();
 			SocialNetwork.I.resetListRequests();
-			On(SocialNetwork.I.onConnect);
+			Game.On(SocialNetwork.I.onConnect);
 			Game.Pump(() => blocked.Value != null);
 			return server;
 		}
@@ -89,21 +77,21 @@ namespace Tests.Calrario
 
 				ece.Send(SocialNetwork.CMD_UPDATEFRIENDSHIP, new Dynamic { { "op", SocialNetwork.OP_ADD_FRIEND }, { "target", 1 } });
 				Game.Pump(() => list.FriendCount.Value.ToInt() == 3);
-				On(() => list.ConnectingPlayers((int)RELATION_OPCODES.ACCEPTREQUEST, 81));
+				Game.On(() => list.ConnectingPlayers((int)RELATION_OPCODES.ACCEPTREQUEST, 81));
 				Heard(ece, p => p?.ToInt("rel") == SocialModel.REL_FRIEND);
 				Game.Pump(() => Friend(81).RelationTypeId == ProfileModel.RelationType.Friend);
 
-				On(() => list.ConnectingPlayers((int)RELATION_OPCODES.BLOCKFRIEND, 2));
+				Game.On(() => list.ConnectingPlayers((int)RELATION_OPCODES.BLOCKFRIEND, 2));
 				Assert.Equal("Baris", GlobalModel.socialModel.BlockedFriends.Last().Nick);
 				Assert.DoesNotContain(Items(list), f => f.PlayerId == 2);
 				Game.Pump(() => Game.Await(Api.GetBlockedPlayerIds()).Contains(2f));
-				On(() => list.ConnectingPlayers((int)RELATION_OPCODES.UNBLOCKFRIEND, 2));
+				Game.On(() => list.ConnectingPlayers((int)RELATION_OPCODES.UNBLOCKFRIEND, 2));
 				Game.Pump(() => !Game.Await(Api.GetBlockedPlayerIds()).Contains(2f));
 
-				On(() => list.ConnectingPlayers((int)RELATION_OPCODES.REMOVEFRIEND, 81));
+				Game.On(() => list.ConnectingPlayers((int)RELATION_OPCODES.REMOVEFRIEND, 81));
 				Heard(ece, p => p == null);
-				On(() => list.ConnectingPlayers((int)RELATION_OPCODES.DENYREQUEST, 3));
-				On(() => list.ConnectingPlayers((int)RELATION_OPCODES.ADDFRIEND, 81));
+				Game.On(() => list.ConnectingPlayers((int)RELATION_OPCODES.DENYREQUEST, 3));
+				Game.On(() => list.ConnectingPlayers((int)RELATION_OPCODES.ADDFRIEND, 81));
 				Heard(ece, p => p?.ToInt("rel") == SocialModel.REL_REQUESTED);
 				Game.Pump(() => list.FriendCount.Value.ToInt() == 1 && Items(list).Single().IsPending);
 			}
@@ -135,15 +123,15 @@ namespace Tests.Calrario
 				Assert.Equal(new object[] { 1, 1, 0, 1, 0, 2, 1 }, new[] { counts.OnlineNotPendingFriendCount, counts.RequestedFriendCountAny, counts.RequestedFriendCount,
 					counts.OfflineFriendCount, counts.OfflineNotPendingFriendCount, counts.FriendCount, counts.BlockedFriendCount }.Select(b => b.Value));
 
-				On(() => GlobalModel.socialModel.RefreshBlockedFriendList(new List<object>()));
+				Game.On(() => GlobalModel.socialModel.RefreshBlockedFriendList(new List<object>()));
 				Assert.Equal(0, counts.BlockedFriendCount.Value);
 				Assert.Equal(1, changes);
 				var requested = new Dynamic { { "id", 5 }, { "rel", SocialModel.REL_REQUESTED }, { "online", false } };
-				On(() => GlobalModel.socialModel.refreshFriendList(new List<object> { requested }));
+				Game.On(() => GlobalModel.socialModel.refreshFriendList(new List<object> { requested }));
 				Assert.Equal(1, changes);
-				On(() => GlobalModel.socialModel.refreshFriendList(new List<object>()));
+				Game.On(() => GlobalModel.socialModel.refreshFriendList(new List<object>()));
 				Assert.Equal(1, changes);
-				On(() => GlobalModel.socialModel.refreshFriendList(new List<object> { requested }));
+				Game.On(() => GlobalModel.socialModel.refreshFriendList(new List<object> { requested }));
 				Assert.Equal(2, changes);
 			}
 		}
@@ -154,10 +142,10 @@ namespace Tests.Calrario
 				var blocked = Open(new BlockedFriendListModule());
 				Assert.Equal(4, Items(blocked).Single().PlayerId);
 				Assert.Equal(1, blocked.BlockedCount.Value);
-				On(() => blocked.ConnectingPlayers((int)RELATION_OPCODES.UNBLOCKFRIEND, 4));
+				Game.On(() => blocked.ConnectingPlayers((int)RELATION_OPCODES.UNBLOCKFRIEND, 4));
 				Assert.False(BlockManager.IsBlocked(4));
 				Game.Pump(() => Game.Await(Api.GetBlockedPlayerIds()).Count == 0);
-				On(() => GlobalModel.socialModel.AddToBlockedFriendList(new ProfileModel { PlayerId = 3, Nick = "Cem" }));
+				Game.On(() => GlobalModel.socialModel.AddToBlockedFriendList(new ProfileModel { PlayerId = 3, Nick = "Cem" }));
 				Assert.Equal(2, blocked.BlockedCount.Value);
 			}
 		}
@@ -189,18 +177,18 @@ namespace Tests.Calrario
 				Assert.Equal(3, chat.MessageCount.Value);
 				Assert.Equal(new[] { "-", "hi 1", "are you there? 0", "-", "yes 3" }, Messages(chat).Select(m => m.IsDateRow ? "-" : m.Text + " " + m.MessageId));
 
-				On(() => chat.SendMessage());
+				Game.On(() => chat.SendMessage());
 				Type(" hello ");
 				Heard(baris, p => p?.ToInt("unreadcount") == 1);
 				Game.Pump(() => Messages(chat).Last().Text == "hello");
 				Game.Pump(() => Game.Await(Api.FetchFriendMessages(2)).LastOrDefault()?.Text == "hello");
 
-				On(() => chat.SendMessage("x"));
+				Game.On(() => chat.SendMessage("x"));
 				Type("  ");
-				On(() => chat.SendCustomMessage(" "));
+				Game.On(() => chat.SendCustomMessage(" "));
 				Assert.Equal(1, sent);
 
-				On(chat.ClearMessages);
+				Game.On(chat.ClearMessages);
 				Assert.Empty(Messages(chat));
 				Game.Pump(() => Game.Await(Api.FetchFriendMessages(2)).Count == 0);
 
@@ -216,13 +204,13 @@ namespace Tests.Calrario
 				int errors = 0, sent = 0;
 				form.OnError = _ => errors++;
 				form.OnSuccess = _ => sent++;
-				On(form.SendContactForm);
+				Game.On(form.SendContactForm);
 				form.Mail.Value = "ayla@example.com";
 				form.Message.Value = null;
-				On(form.SendContactForm);
+				Game.On(form.SendContactForm);
 				Assert.Equal(2, errors);
 				form.Message.Value = "my chips are gone";
-				On(form.SendContactForm);
+				Game.On(form.SendContactForm);
 				Assert.Equal(1, sent);
 				Assert.Equal("", form.Message.Value);
 				Assert.Equal("ayla@example.com", UserPreferences.UserMail);
@@ -249,11 +237,11 @@ namespace Tests.Calrario
 				EditProfileModule.ChangeAvatar(4, 2000);
 				EditProfileModule.ChangeAvatar(3, 0);
 				Assert.Equal(new object[] { 4, 2000L, 4 }, new[] { EditProfileModule.Changes["avatarId"], EditProfileModule.TotalPrice.Value, EditProfileModule.SelectedAvatarId.Value });
-				On(() => edit.SaveProfile(4, 2000));
+				Game.On(() => edit.SaveProfile(4, 2000));
 				Heard(baris, p => p?.ToInt("avatar") == 4);
 
 				foreach (var nick in new[] { "", "Ayla", "Aylin" }) {
-					On(edit.ChangeNick);
+					Game.On(edit.ChangeNick);
 					Type(nick);
 				}
 				Assert.Equal("Aylin", Heard(baris, p => p != null && p.ContainsKey("name")).ToString("name"));
