@@ -60,6 +60,8 @@ namespace Calrario.Net
 					break;
 				case CMD_SITDOWN:
 					GlobalModel.tableModel.seats = packet.ToDynamic("table").ToList<object>("seats");
+					GlobalModel.tableModel.mySeat = GlobalModel.tableModel.seats.FindIndex(s => s.ToLong("id") == GlobalModel.myId);
+					GlobalModel.tableModel.Playing = packet.ToDynamic("table").ToBool("playing");
 					break;
 				case CMD_AVAILABLE_PLAYERS:
 					Binding.DispatchByTag(TableInviteModule.TableInviteListTag, TableInviteModule.Refresh(packet.ToList<object>("p")));

@@ -35,7 +35,11 @@ namespace Calrario.Net
 					PromotionManager.Add(packet.ToDynamic("p"));
 					break;
 				case CMD_END_GAME:
-					// A game ended: one more game counts towards the league, which hears the news.
+					// A game ended: its players go to the last played list, the play counts for the rating
+					// and towards the league, which hears the news.
+					GlobalModel.tableModel.Playing = false;
+					GlobalModel.socialModel.addToLastPlayed(packet.ToList<object>("seats"), GlobalModel.tableModel.mySeat, packet.ToInt("winner"));
+					Rate.Singleton.IncrementPlayScore(1);
 					LeagueModel.League.IncreasePlayCount();
 					Binding.DispatchByTag(LeagueModule.EndGameTag, packet);
 					break;
