@@ -17,6 +17,8 @@ namespace Calrario.Server
 			public int Id;
 			public string Lobby;
 			public int[] Seats;
+			public bool Playing;
+			public int Games;
 		}
 
 		List<Table> tables;
@@ -76,7 +78,7 @@ namespace Calrario.Server
 		}
 
 		Dynamic TableView(Table t) {
-			return new Dynamic { { "id", t.Id }, { "seats", t.Seats.Select(id => id == 0 ? null : (object)new Dynamic {
+			return new Dynamic { { "id", t.Id }, { "playing", t.Playing }, { "seats", t.Seats.Select(id => id == 0 ? null : (object)new Dynamic {
 				{ "id", id }, { "name", players[id].Name }, { "avatar", players[id].Avatar }, { "faceId", players[id].FaceId }
 			}).ToList() } };
 		}
@@ -90,8 +92,27 @@ namespace Calrario.Server
 			var old = TableOf(me);
 			if (old != null) old.Seats[System.Array.IndexOf(old.Seats, me.Id)] = 0;
 			t.Seats[seat] = me.Id;
+			if (!t.Playing && t.Seats.Count(s => s != 0) > 1) {
+				t.Playing = true;
+				System.Threading.Tasks.Task.Delay(seed.ToDynamic("game").ToInt("seconds") * 1000).ContinueWith(_ => EndGame(t));
+			}
 			ToTable(t, new Dynamic { { "c", GameNetwork.CMD_SITDOWN }, { "table", TableView(t) } });
 			PushToFriends(me, new Dynamic { { "table", t.Id } });
+		}
+
+		// A game's end reaches each player seated, with the seats and the winner: the first seat taken
+		// wins a table's first game, the next seat taken its next one, and so on; the winner scores
+		// the lobby's entry for each other player, the others nothing.
+		void EndGame(Table t) {
+			lock (gate) {
+				t.Playing = false;
+				var seats = TableView(t).ToList<object>("seats");
+				var taken = Enumerable.Range(0, t.Seats.Length).Where(i => t.Seats[i] != 0).ToList();
+				int winner = taken.Count > 0 ? taken[t.Games++ % taken.Count] : -1;
+				long entry = LobbyInfo(t.Lobby).ToDynamic("params").ToLong("entry");
+				foreach (var i in taken)
+					GamePlayed(t.Seats[i], i == winner ? entry * (taken.Count - 1) : 0, seats, winner);
+			}
 		}
 
 		void ToTable(Table t, Dynamic packet) {
@@ -113,7 +134,7 @@ namespace Calrario.Server
 			long cost = (price ?? 0) * (packet.ContainsKey("gifttable") ? t.Seats.Count(id => id != 0) : 1);
 			if (price == null || cost > me.Money) return;
 			me.Money -= cost;
-			Send(me.Conn, new Dynamic { { "c", GameNetwork.CMD_MONEY }, { "money", me.Money } });
+			SendMoney(me);
 		}
 	}
 }

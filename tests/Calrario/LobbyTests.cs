@@ -264,5 +264,22 @@ namespace Tests.Calrario
 			Until(() => log.Count(e => e == "end") == 3);
 			Assert.Equal("start,ok,end,start,invalid,end,start,cancel,end", string.Join(",", log));
 		}
+
+		[Fact]
+		public void AGameRunsOnceTwoSitAndEndsForEachWithItsSeatsWinnerAndScore() {
+			var table = GlobalModel.tableModel;
+			var key = "__rateV2Status__" + typeof(Rate).GetField("_playerId", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Rate.Singleton);
+			int plays = Storage.Load(key, new Dynamic()).ToInt("PlayScore"), leagued = LeagueModel.PlayCount.ToInt("1");
+			GlobalModel.socialModel.lastPlayed.Clear();
+			JoinAndSit(12, 0);
+			Assert.Equal((0, false), (table.mySeat, table.Playing));
+			using var peer = Seated("device-2", 12, 1);
+			Until(() => table.Playing);
+			var end = peer.Next(p => p.ToInt("c") == GameNetwork.CMD_END_GAME);
+			Assert.Equal((0, 0L, 2), (end.ToInt("winner"), end.ToLong("score"), end.ToList<object>("seats")[1].ToInt("id")));
+			Until(() => !table.Playing);
+			Assert.Equal(("Baris", 1), (GlobalModel.socialModel.lastPlayed.Single().Nick, GlobalModel.socialModel.lastPlayed[0].LostCount));
+			Assert.Equal((1, plays + 1, leagued + 1), (BonusModel.Get("games").Duration, Storage.Load<Dynamic>(key).ToInt("PlayScore"), LeagueModel.PlayCount.ToInt("1")));
+		}
 	}
 }
