@@ -25,6 +25,8 @@ namespace Calrario.Server
 		readonly Dictionary<int, long> dailyAt = new Dictionary<int, long>();
 		readonly Dictionary<int, List<Dynamic>> events = new Dictionary<int, List<Dynamic>>();
 		readonly HashSet<string> promoted = new HashSet<string>();
+		readonly Dictionary<int, long> won = new Dictionary<int, long>();
+		DateTime wonDay;
 
 		long Now => clock.ElapsedMilliseconds;
 
@@ -116,6 +118,7 @@ namespace Calrario.Server
 			if (Now >= b.WaitUntil && (type == 0 ? Now >= b.ReadyAt : type == 1 || b.Left <= 0)) {
 				long money = Items(b)[b.Index].ToLong("money");
 				me.Money += money;
+				SendMoney(me);
 				answer["claim"] = new Dynamic { { "id", b.Def.ToString("id") }, { "index", b.Index }, { "money", money } };
 				b.Index = (b.Index + 1) % Items(b).Count;
 				b.WaitUntil = Now + b.Def.ToInt("wait") * 1000L;
@@ -140,6 +143,7 @@ namespace Calrario.Server
 			if (answer.ToInt("rem") == 0) {
 				var daily = seed.ToDynamic("daily");
 				me.Money += answer.ToLong("bonus");
+				SendMoney(me);
 				dailyDay[me.Id] = (answer.ToInt("day") + 1) % daily.ToList<object>("list").Count;
 				dailyAt[me.Id] = Now + daily.ToLong("every") * 1000;
 				var claimed = answer.ToLong("bonus");
@@ -166,15 +170,41 @@ namespace Calrario.Server
 			if (e != null && !e.ToBool("claimed") && e.ToInt("progress") >= e.ToInt("goal")) {
 				e["claimed"] = true;
 				me.Money += e.ToLong("money");
+				SendMoney(me);
 			}
 			Send(me.Conn, Events(me.Id));
 		}
 
+		void SendMoney(Player p) {
+			Send(p.Conn, new Dynamic { { "c", GameNetwork.CMD_MONEY }, { "money", p.Money } });
+		}
+
+		// What each player's games scored today (UTC).
+		Dictionary<int, long> WonToday() {
+			if (wonDay != DateTime.UtcNow.Date) {
+				won.Clear();
+				wonDay = DateTime.UtcNow.Date;
+			}
+			return won;
+		}
+
+		// The leaderboard's tables from the players, ranked: general by money, daily by what each won
+		// today, xp by experience (the level); a row's money is what its table ranks by.
+		Dynamic Leaderboard() {
+			return new Dynamic { { "general", Board(p => p.Money) }, { "daily", Board(p => WonToday().GetValueOrDefault(p.Id)) }, { "xp", Board(p => p.Level) } };
+		}
+
+		List<object> Board(Func<Player, long> by) {
+			return players.Values.Where(p => by(p) > 0).OrderByDescending(by).ThenBy(p => p.Id).Select((p, i) => (object)new Dynamic {
+				{ "id", p.Id }, { "faceId", p.FaceId }, { "name", p.Name }, { "avatar", p.Avatar }, { "money", by(p) }, { "rank", i + 1 } }).ToList();
+		}
+
 		/// <summary>
-		/// A game the player was in ended with this score (the table's part calls it): play-count
-		/// bonuses and events count it, the league adds the score, and the player hears of it.
+		/// A game the player was in ended with this score (the table's part calls it, with the game's
+		/// seats and winner): play-count bonuses and events count it, the league adds the score, the
+		/// day's winnings too, and the player hears of it.
 		/// </summary>
-		public void GamePlayed(int playerId, long score) {
+		public void GamePlayed(int playerId, long score, List<object> seats = null, int winner = -1) {
 			lock (gate) {
 				Player p;
 				if (!players.TryGetValue(playerId, out p)) return;
@@ -184,7 +214,12 @@ namespace Calrario.Server
 				foreach (var e in PlayerEvents(playerId).Where(e => !e.ToBool("claimed")))
 					e["progress"] = e.ToInt("progress") + 1;
 				Send(p.Conn, Events(playerId));
-				Send(p.Conn, LeagueGame(p, score));
+				WonToday()[playerId] = WonToday().GetValueOrDefault(playerId) + score;
+				var end = LeagueGame(p, score);
+				end["seats"] = seats ?? new List<object>();
+				end["winner"] = winner;
+				end["score"] = score;
+				Send(p.Conn, end);
 			}
 		}
 	}

@@ -345,6 +345,7 @@ namespace Calrario.Server
 					me.Rated = true;
 					return new Dynamic { { "isRated", true } };
 				case "leaguelist": return LeagueList(me, q["v"].ToInt());
+				case "leaderboard": return Leaderboard();
 				case "message": return Messages(me, q);
 				case "contact": return Contact(me, q);
 				case "mergefb": return MergeFb(me, q);

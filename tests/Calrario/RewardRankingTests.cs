@@ -37,8 +37,9 @@ namespace Tests.Calrario
 
 		[Fact]
 		public void LeaderBoardRefusesTabsUntilLoadedThenShowsPodiumAndRestAndReportsTabs() {
-			using (Server(seed => seed.ToDynamic("leaderboard").Remove("xp"))) {
+			using (var server = Game.Server()) {
 				Game.Login("device-1");
+				ServerConfig.ApiUrl = server.ApiUrl + "none/";
 				var log = new Log();
 				var board = Board(log);
 				log.Wait("error");
@@ -46,16 +47,17 @@ namespace Tests.Calrario
 				Assert.Equal(2, log.Count("error"));
 				Assert.Equal(0, board.ActiveTab.Value);
 			}
-			using (Game.Server()) {
+			using (var server = Game.Server()) {
 				Game.Login("device-1");
+				server.GamePlayed(GlobalModel.myId, 900);
 				Script.Args = new object[] { (int)LeaderBoardOpenType.Menu };
 				var log = new Log();
 				var board = Board(log);
 				log.Wait("loaded");
 				// OnLoaded comes just before the first tab is drawn.
 				Game.Pump(() => board.Podium.Value != null);
-				Assert.Equal(3, ((List<LeaderBoardRow>)board.Podium.Value).Count);
-				Assert.Single((List<LeaderBoardRow>)board.ListBinding.Value);
+				Assert.Equal(new[] { "Cem 40000", "Ayla 12500", "Ece 3000" }, ((List<LeaderBoardRow>)board.Podium.Value).Select(r => r.Nick + " " + r.Money));
+				Assert.Equal(new[] { 4, 5 }, ((List<LeaderBoardRow>)board.ListBinding.Value).Select(r => r.RankId));
 				var console = Console.Out;
 				var output = new StringWriter();
 				Console.SetOut(output);
@@ -66,7 +68,7 @@ namespace Tests.Calrario
 				}
 				Assert.Equal("tab", log.ToString().Split(' ').Last());
 				Assert.Equal(1, board.ActiveTab.Value);
-				Assert.Single((List<LeaderBoardRow>)board.Podium.Value);
+				Assert.Equal(900, ((List<LeaderBoardRow>)board.Podium.Value).Single().Money);
 				Assert.Empty((List<LeaderBoardRow>)board.ListBinding.Value);
 				Assert.Contains("leaderboard_click source=Menu tab=Daily", output.ToString());
 			}

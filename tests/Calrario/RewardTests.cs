@@ -85,6 +85,7 @@ namespace Tests.Calrario
 				Game.On(() => { bonus.Claim(); bonus.Claim(); });
 				log.Wait("pause");
 				Assert.Equal(100L, ((BonusClaimInfo)bonus.ClaimInfo.Value).Money);
+				Assert.Equal(12600L, GlobalModel.myMoney);
 				Game.On(() => bonus.Claim());
 				log.Wait("error");
 				log.Wait("ready", 2);
@@ -100,7 +101,7 @@ namespace Tests.Calrario
 				Game.Login("device-2");
 				Game.Pump(() => BonusModel.Get("games") != null);
 				var log = new Log();
-				var table = GlobalModel.tableModel;
+				var table = GlobalModel.tableModel = new TableModel();
 				var time = Open(new BonusModule { BonusId = "playtime" });
 				Game.Pump(() => 600.Equals(time.Remaining.Value) && true.Equals(time.IsLobby.Value));
 				table.Playing = true;
@@ -134,6 +135,7 @@ namespace Tests.Calrario
 				Assert.True(ClaimableBonusModel.IsAvailable);
 				Game.On(() => daily.Claim());
 				Game.Pump(() => 100L.Equals(daily.ClaimBonusBinding.Value));
+				Assert.Equal(12600L, GlobalModel.myMoney);
 				Assert.Equal(200, ClaimableBonusModel.Bonus);
 				Assert.Equal(1, ClaimableBonusModel.BonusIndex);
 				Assert.InRange(ClaimableBonusModel.Remaining, 86390, 86400);
@@ -151,6 +153,7 @@ namespace Tests.Calrario
 				Assert.Same(EventModel.GetEvents(), events.ListBinding.Value);
 				Game.On(() => events.ClaimEvent(1));
 				Game.Pump(() => EventModel.GetEvents()[0].ToBool("claimed"));
+				Assert.Equal(40500L, GlobalModel.myMoney);
 			}
 		}
 
