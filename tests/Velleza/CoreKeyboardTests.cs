@@ -29,7 +29,6 @@ namespace Tests.Core {
 				Edit.Type("1");
 				Assert.False(Keyboard.VoiceSpeechUsed);
 				Edit.Type("234567");
-				Window.Front.DecorView.Layout(0, 900, 720, 1280);
 				OkButton.PerformClick();
 			});
 			Assert.True(CoreDevice.Until(() => done == 1));

@@ -70,7 +70,7 @@ namespace Tests.Core {
 			Assert.Equal(("ab", Red), (field.Text, field.Color));
 			CoreDevice.OnUi(() => Edit.Type("cde"));
 			Assert.Equal("abcde", field.Text);
-			CoreDevice.OnUi(() => { Edit.Type("fg"); Window.Front.DecorView.Layout(0, 900, 720, 1280); });
+			CoreDevice.OnUi(() => Edit.Type("fg"));
 			Assert.Equal(("cdefg", "abcdefg"), (field.Text, field.RealText));
 			Assert.True(CoreDevice.Until(() => panel.Y == 380));
 			List<(float, float, float, float, uint)> caret = null;

@@ -27,6 +27,8 @@ namespace Android.App
         {
             showing = true;
             Window.Front = Window;
+            // Android lays out a window once it shows; the stand-in measures no views and lays it over the keyboard.
+            Window.DecorView.Layout(0, Window.ScreenHeight - Window.KeyboardHeight, Window.ScreenWidth, Window.ScreenHeight);
         });
 
         public void Dismiss() => UiThread.Run(() =>

@@ -48,7 +48,7 @@ namespace Android.Views
         public bool DispatchTouchEvent(MotionEvent e) => OnTouchEvent(e);
         public virtual bool OnTouchEvent(MotionEvent e) => false;
 
-        /// <summary>Places the view; the stand-in device lays out a window once it shows.</summary>
+        /// <summary>Places the view; a dialog lays out its window once it shows.</summary>
         public void Layout(int l, int t, int r, int b) => LayoutChange?.Invoke(this, new LayoutChangeEventArgs(l, t, r, b));
 
         public class FocusChangeEventArgs : EventArgs

@@ -22,6 +22,9 @@ namespace Android.Views
         /// <summary>The window on top, which the stand-in device's keys reach: the last one shown.</summary>
         public static Window Front { get; internal set; }
 
+        /// <summary>The stand-in device's screen, and the height of its touch keyboard at the screen's bottom.</summary>
+        public static int ScreenWidth = 720, ScreenHeight = 1280, KeyboardHeight = 380;
+
         public Context Context { get; }
         public View DecorView { get; }
         public View CurrentFocus { get; internal set; }
