@@ -106,5 +106,19 @@ namespace Tests.Core {
 			Assert.Equal(("12,345", White), (field.Text, field.Color));
 			Assert.Equal(new[] { "change:0", "change:12", "change:12,345", "ok" }, log);
 		}
+
+		[Fact]
+		public void InputFieldChecksAndReopensWithItsWholeText() {
+			var field = new InputField { X = 100, Y = 100, Width = 50, Height = 30, MinLength = 6 };
+			var log = Show(field, field);
+			Open(110, 110);
+			CoreDevice.OnUi(() => { Edit.Type("abcdefgh"); Edit.OnEditorAction(ImeAction.Done); });
+			Assert.True(CoreDevice.Until(() => field.OnPointerDown != null));
+			Open(110, 110);
+			CoreDevice.OnUi(() => { Assert.Equal("abcdefgh", Edit.Text); Keyboard._Dismiss(); });
+			Assert.True(CoreDevice.Until(() => log.Contains("cancel")));
+			Scene2D.currentScene = null;
+			Assert.Equal(new[] { "change:", "change:defgh", "ok", "change:defgh", "cancel" }, log);
+		}
 	}
 }

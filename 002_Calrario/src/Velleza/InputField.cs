@@ -52,15 +52,17 @@ namespace Velleza
             lastHeight = 0;
             _originalColor = Color;
             if (AutoClear)
-                Text = "";
-            RealText = Text;
-            SetVisibleText(Text);
+                Text = RealText = "";
+            // The whole text stays while the field still shows its tail; a text set since replaces it.
+            if (RealText == null || !RealText.EndsWith(Text, StringComparison.Ordinal))
+                RealText = Text;
+            SetVisibleText(RealText);
             SetCaretPosition(Text);
             Stage2D.I.InvokeLater(() =>
             {
-                Keyboard.Text = Text;
+                Keyboard.Text = RealText;
                 if (NumberFormat)
-                    Keyboard.Text = Text.Replace(",", "");
+                    Keyboard.Text = RealText.Replace(",", "");
                 Keyboard.Type = (KeyboardType)InputType;
                 Keyboard.MaxLength = MaxLength;
                 Keyboard.MinLength = MinLength;
@@ -85,12 +87,12 @@ namespace Velleza
                         if (OnCancel != null)
                             OnCancel(this);
                     }
-                    else if (MinLength != 0 && Text.Length < MinLength)
+                    else if (MinLength != 0 && RealText.Length < MinLength)
                     {
                         if (OnInvalidLength != null)
                             OnInvalidLength(this);
                     }
-                    else if (MaxLength != 0 && Text.Length > MaxLength)
+                    else if (MaxLength != 0 && RealText.Length > MaxLength)
                     {
                         if (OnInvalidLength != null)
                             OnInvalidLength(this);
