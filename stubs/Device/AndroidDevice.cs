@@ -74,6 +74,7 @@ namespace StandIn
 					case "open": Open(args[0], args.Skip(1).ToArray()); break;
 					case "call": Call(Module(args[0]), args[1], args.Skip(2).ToArray()); break;
 					case "show": Show(args[0]); break;
+					case "scene": OnGame(() => Scene2D.currentScene = new Scene2D()); break;
 					case "type": OnUi(() => Edit().Type(rest)); break;
 					case "ok": OnUi(() => OkButton().PerformClick()); break;
 					case "done": OnUi(() => Edit().OnEditorAction(Edit().ImeOptions & ImeAction.ImeMaskAction)); break;

@@ -107,5 +107,15 @@ namespace Tests.Calrario
 			Game.Pump(() => again.Value != null);
 			Assert.Equal(1, GlobalModel.myId);
 		}
+
+		[Fact]
+		public void SceneStartsANewSceneAndTheFpsCounterStoresTheLastOnesAverage() {
+			LaunchAndAwaitFriends();
+			Assert.True(device.Run("open Tests.Calrario.ProbeModule 7"));
+			Assert.True(device.Run("wait 1100"));
+			Storage.Delete("__fpscount__Scene2D");
+			Assert.True(device.Run("scene"));
+			Assert.InRange(Storage.Load("__fpscount__Scene2D", -1), 0, 200);
+		}
 	}
 }
