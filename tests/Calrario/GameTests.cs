@@ -173,5 +173,12 @@ namespace Tests.Calrario
 			Assert.InRange(Storage.Load("__fpscount__SceneA", 0), 20, 200);
 			Scene2D.currentScene = null;
 		}
+
+		[Fact]
+		public void ClocksCountFromTheDevicesStartSoANeverInvitedPlayerIsNotInvited() {
+			long appStart = (long)(DateTime.Now - System.Diagnostics.Process.GetCurrentProcess().StartTime).TotalMilliseconds;
+			Assert.All(new[] { Platform.RealTime, Platform.GetActualTimer(), Platform.GetTimer() }, t => Assert.InRange(t, appStart + 1000, Platform.RealTime));
+			Assert.False(new TableInviteModel().IsInvited);
+		}
 	}
 }

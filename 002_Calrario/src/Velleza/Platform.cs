@@ -1,25 +1,23 @@
-using System.Diagnostics;
+using Android.OS;
 
 namespace Velleza
 {
 	/// <summary>
-	/// The engine's clocks, all in milliseconds from one epoch (the process start), and its paused
-	/// state: while paused the game view runs no frames.
+	/// The engine's clocks, all in milliseconds from one epoch (the device's start, as Android's
+	/// elapsed-realtime clock counts), and its paused state: while paused the game view runs no frames.
 	/// </summary>
 	public static class Platform
 	{
-		private static readonly Stopwatch clock = Stopwatch.StartNew();
-
 		public static bool Paused { get; private set; }
 
-		public static long RealTime => clock.ElapsedMilliseconds;
+		public static long RealTime => SystemClock.ElapsedRealtime();
 
 		public static long GetActualTimer() {
-			return clock.ElapsedMilliseconds;
+			return SystemClock.ElapsedRealtime();
 		}
 
 		public static long GetTimer() {
-			return clock.ElapsedMilliseconds;
+			return SystemClock.ElapsedRealtime();
 		}
 
 		public static void Pause() {
