@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Android.App;
 using Android.Runtime;
@@ -100,6 +101,18 @@ namespace Tests.Com
 			var impl = JavaVM.DefineClass ("test/SchemeImpl", JavaVM.FindClass ("com/appsflyer/adrevenue/adnetworks/generic/Scheme"));
 			using var scheme = Java.Lang.Object.GetObject<IScheme> (JavaVM.NewRef (new JavaObject (impl)), JniHandleOwnership.TransferLocalRef);
 			Assert.Equal ("test/SchemeImpl", JNIEnv.GetClassNameFromInstance (scheme.Handle));
+		}
+
+		[Fact]
+		public void NetworkNamesMatchInATurkishCulture ()
+		{
+			var culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo ("tr-TR");
+			try {
+				Assert.Equal (new [] { MediationNetwork.Ironsource, MediationNetwork.Unity }, new [] { "IronSource", "UNITYADS" }.Select (new AppsFlyerHelper ().GetMediationNetwork));
+			} finally {
+				CultureInfo.CurrentCulture = culture;
+			}
 		}
 	}
 }

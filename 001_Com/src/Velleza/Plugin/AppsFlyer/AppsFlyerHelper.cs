@@ -81,7 +81,7 @@ public class AppsFlyerHelper : Java.Lang.Object, IAppsFlyerRequestListener, IApp
    public MediationNetwork GetMediationNetwork(string mediationNetwork)
    {
       // Mediation network must match the following array: { "admob", "ironsource", "applovin", "fyber", "unityads", "chartBoost" }
-      mediationNetwork = mediationNetwork.ToLower();
+      mediationNetwork = mediationNetwork.ToLowerInvariant();
       // Cases are all lowercase because the input is lowercased above, so "chartBoost" from the
       // listed array still matches. A null name throws before the switch.
       switch (mediationNetwork)
