@@ -70,7 +70,7 @@ namespace Tests.Core {
 			Assert.Equal(("ab", Red), (field.Text, field.Color));
 			CoreDevice.OnUi(() => Edit.Type("cde"));
 			Assert.Equal("abcde", field.Text);
-			CoreDevice.OnUi(() => { Edit.Type("fg"); Window.Front.DecorView.Layout(0, 900, 720, 1280); });
+			CoreDevice.OnUi(() => Edit.Type("fg"));
 			Assert.Equal(("cdefg", "abcdefg"), (field.Text, field.RealText));
 			Assert.True(CoreDevice.Until(() => panel.Y == 380));
 			List<(float, float, float, float, uint)> caret = null;
@@ -105,6 +105,20 @@ namespace Tests.Core {
 			Scene2D.currentScene = null;
 			Assert.Equal(("12,345", White), (field.Text, field.Color));
 			Assert.Equal(new[] { "change:0", "change:12", "change:12,345", "ok" }, log);
+		}
+
+		[Fact]
+		public void InputFieldChecksAndReopensWithItsWholeText() {
+			var field = new InputField { X = 100, Y = 100, Width = 50, Height = 30, MinLength = 6 };
+			var log = Show(field, field);
+			Open(110, 110);
+			CoreDevice.OnUi(() => { Edit.Type("abcdefgh"); Edit.OnEditorAction(ImeAction.Done); });
+			Assert.True(CoreDevice.Until(() => field.OnPointerDown != null));
+			Open(110, 110);
+			CoreDevice.OnUi(() => { Assert.Equal("abcdefgh", Edit.Text); Keyboard._Dismiss(); });
+			Assert.True(CoreDevice.Until(() => log.Contains("cancel")));
+			Scene2D.currentScene = null;
+			Assert.Equal(new[] { "change:", "change:defgh", "ok", "change:defgh", "cancel" }, log);
 		}
 	}
 }
