@@ -29,10 +29,12 @@ namespace Calrario
 			Binding.DispatchByTag(LastPlayedTag, GlobalModel.socialModel.lastPlayed);
 		}
 
-		/// <summary>One friend changed (friend is null when the friendship ended): a notice and the list.</summary>
+		/// <summary>One friend changed (friend is null when the friendship ended): a notice, the list, and his new message to an open chat.</summary>
 		public void refreshFriend(FriendModel friend, Dynamic props) {
 			Notification.Singleton?.ShowFriend(props, friend);
 			refreshFriendList();
+			if (friend != null && props.ContainsKey("unreadcount"))
+				Binding.DispatchByTag(Module.ChatModule.ChatTag, new Dynamic { ["PlayerId"] = friend.PlayerId });
 		}
 	}
 }

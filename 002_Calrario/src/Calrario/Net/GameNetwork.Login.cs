@@ -14,7 +14,15 @@ namespace Calrario.Net
 			GlobalModel.myAvatarId = answer.ToInt("avatar");
 			GlobalModel.myLevelId = answer.ToInt("level");
 			GlobalModel.myMoney = answer.ToLong("money");
+			GlobalModel.chatBan = answer.ToBool("chatban");
 			OnLogin?.Invoke(answer);
+		}
+
+		/// <summary>The server's answer to the player's own profile change (master message, profile type).</summary>
+		void onProfile(Dynamic answer) {
+			GlobalModel.myNick = answer.ToString("name");
+			GlobalModel.myAvatarId = answer.ToInt("avatar");
+			GlobalModel.myMoney = answer.ToLong("money");
 		}
 	}
 }

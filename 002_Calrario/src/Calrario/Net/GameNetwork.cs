@@ -56,6 +56,10 @@ namespace Calrario.Net
 
 		void onPacket(Dynamic packet) {
 			PacketSend = false;
+			if (packet.ToInt("c") == (int)message.MasterMessage && packet.ToInt("t") == (int)message.Profile) {
+				onProfile(packet);
+				return;
+			}
 			if (packet.ToInt("c") == CMD_LOGIN)
 				onLogin(packet);
 			onLobbyPacket(packet);
