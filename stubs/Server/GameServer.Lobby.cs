@@ -91,7 +91,6 @@ namespace Calrario.Server
 			if (old != null) old.Seats[System.Array.IndexOf(old.Seats, me.Id)] = 0;
 			t.Seats[seat] = me.Id;
 			ToTable(t, new Dynamic { { "c", GameNetwork.CMD_SITDOWN }, { "table", TableView(t) } });
-			PushToFriends(me, new Dynamic { { "table", t.Id } });
 		}
 
 		void ToTable(Table t, Dynamic packet) {

@@ -11,7 +11,8 @@ namespace Calrario.Server
 {
 	public partial class GameServer
 	{
-		// The master message's profile type: a new nick, or a new avatar paid for with chips.
+		// The master message's profile type: a new nick, or a new avatar paid for with chips; the
+		// player hears his own profile back, his friends the change.
 		void Master(Player me, Dynamic packet) {
 			if (packet.ToInt("t") != (int)message.Profile) return;
 			var changed = new Dynamic { { "online", true } };
@@ -20,6 +21,7 @@ namespace Calrario.Server
 				changed["avatar"] = me.Avatar = packet.ToInt("avatar");
 				me.Money -= packet.ToLong("chip");
 			}
+			Send(me.Conn, new Dynamic { { "c", (int)message.MasterMessage }, { "t", (int)message.Profile }, { "name", me.Name }, { "avatar", me.Avatar }, { "money", me.Money } });
 			PushToFriends(me, changed);
 		}
 

@@ -21,7 +21,7 @@ namespace Calrario.Server
 			public int Id, Avatar, Level;
 			public long FaceId, Money, Login;
 			public string Key, Name, Country;
-			public bool Rated;
+			public bool Rated, ChatBan;
 			public Dynamic Props = new Dynamic();
 			public Client Conn;
 		}
@@ -54,7 +54,7 @@ namespace Calrario.Server
 				Add(new Player {
 					Id = p.ToInt("id"), Key = p.ToString("key"), Name = p.ToString("name"), Avatar = p.ToInt("avatar"),
 					FaceId = p.ToLong("faceId"), Level = p.ToInt("level"), Money = p.ToLong("money"),
-					Country = p.ToString("country"), Rated = p.ToBool("rated")
+					Country = p.ToString("country"), Rated = p.ToBool("rated"), ChatBan = p.ToBool("chatban")
 				});
 			foreach (var r in seed.ToList<List<object>>("relations"))
 				Set(r[0].ToInt(), r[1].ToInt(), r[2].ToInt());
@@ -218,7 +218,7 @@ namespace Calrario.Server
 			p.Props = new Dynamic();
 			Send(c, new Dynamic {
 				{ "c", GameNetwork.CMD_LOGIN }, { "id", p.Id }, { "name", p.Name }, { "avatar", p.Avatar },
-				{ "level", p.Level }, { "money", p.Money }, { "new", created }
+				{ "level", p.Level }, { "money", p.Money }, { "new", created }, { "chatban", p.ChatBan }
 			});
 			PushToFriends(p, new Dynamic { { "online", true } });
 			LoginRewards(p);
@@ -289,17 +289,18 @@ namespace Calrario.Server
 			Channel(a, target, View(a, players[target]));
 		}
 
-		// CMD_MSG: either a new-message notice ("op", "target") or properties for one channel ("s", "p").
+		// CMD_MSG: either a new-message notice ("op", "target") or properties for one channel ("s", "p"),
+		// told as the sender's, who is online.
 		void Target(Player me, Dynamic packet) {
 			if (packet.ContainsKey("s")) {
 				var parts = packet.ToString("s").Split('/');
 				int to;
 				if (parts.Length == 2 && int.TryParse(parts[1], out to) && Rel(to, me.Id) != SocialModel.REL_BLOCKED)
-					Channel(to, me.Id, packet.ToDynamic("p"));
+					Channel(to, me.Id, new Dynamic(packet.ToDynamic("p") ?? new Dynamic()) { ["online"] = true });
 			} else if (packet.ToInt("op") == SocialNetwork.OP_NEWMESSAGE && Rel(packet.ToInt("target"), me.Id) != SocialModel.REL_BLOCKED) {
 				int to = packet.ToInt("target");
 				int unread = messages.Count(m => m.ToInt("from") == me.Id && m.ToInt("to") == to && m.ToBool("unread"));
-				Channel(to, me.Id, new Dynamic { { "unreadcount", unread } });
+				Channel(to, me.Id, new Dynamic { { "unreadcount", unread }, { "online", true } });
 			}
 		}
 
