@@ -109,7 +109,8 @@ namespace StandIn
 		void Open(string name, string[] args) {
 			var type = new[] { "Calrario.Module." + name, name }.SelectMany(n => AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(n)))
 				.FirstOrDefault(t => t != null && typeof(Sprite2D).IsAssignableFrom(t)) ?? throw new ArgumentException("no module " + name);
-			// Name=value sets the module's field or property of that name, as the screen's XML attributes do.
+			// Name=value sets the module's field or property of that name, as the screen's XML attributes do;
+			// a Binding's value, as a text view bound to it does.
 			var layout = args.Where(a => a.Contains('=') && type.GetMember(a.Split('=')[0]).Length > 0).ToArray();
 			object[] script = args.Except(layout).Select(a => Json.parse(a) ?? a).ToArray();
 			Sprite2D module = null;
@@ -135,7 +136,8 @@ namespace StandIn
 				foreach (var a in layout) {
 					string member = a.Substring(0, a.IndexOf('=')), text = a.Substring(a.IndexOf('=') + 1);
 					var f = type.GetField(member);
-					if (f != null) f.SetValue(module, Convert(text, f.FieldType));
+					if (f?.GetValue(module) is Binding binding) binding.Value = text;
+					else if (f != null) f.SetValue(module, Convert(text, f.FieldType));
 					else type.GetProperty(member).SetValue(module, Convert(text, type.GetProperty(member).PropertyType));
 				}
 				if (Scene2D.currentScene == null) Scene2D.currentScene = new Scene2D();
@@ -148,16 +150,23 @@ namespace StandIn
 			return modules.TryGetValue(name, out var module) ? module : throw new ArgumentException(name + " is not open");
 		}
 
-		// A tap on a control bound to a method: a Sprite2D parameter left out gets the module.
+		// A tap on a control bound to a method: a Sprite2D parameter left out gets the module; a model
+		// parameter given as a number gets that row (from 0) of the module's ListBinding, as a tap on the row.
 		void Call(Sprite2D module, string name, string[] args) {
 			var method = module.GetType().GetMethods().FirstOrDefault(m => m.Name == name && m.GetParameters().Length >= args.Length &&
 				m.GetParameters().Skip(args.Length).All(p => p.HasDefaultValue || typeof(Sprite2D).IsAssignableFrom(p.ParameterType)))
 				?? throw new ArgumentException("no method " + name + " taking " + args.Length + " args");
-			object[] values = method.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType)
+			object[] values = method.GetParameters().Select((p, i) => i < args.Length ? Row(module, args[i], p.ParameterType) ?? Convert(args[i], p.ParameterType)
 				: p.HasDefaultValue ? p.DefaultValue : module).ToArray();
 			object result = null;
 			OnGame(() => result = method.Invoke(module, values));
 			if (method.ReturnType != typeof(void) && !(result is Task)) output.WriteLine("= " + ToJson(result));
+		}
+
+		static object Row(Sprite2D module, string text, Type type) {
+			var rows = (module.GetType().GetField("ListBinding")?.GetValue(module) as Binding)?.Value as System.Collections.IList;
+			return rows != null && type.IsClass && type != typeof(string) && int.TryParse(text, out int row) && row >= 0 && row < rows.Count
+				&& type.IsInstanceOfType(rows[row]) ? rows[row] : null;
 		}
 
 		static object Convert(string text, Type type) {
