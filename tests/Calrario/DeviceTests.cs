@@ -107,5 +107,43 @@ namespace Tests.Calrario
 			Game.Pump(() => again.Value != null);
 			Assert.Equal(1, GlobalModel.myId);
 		}
+
+		[Fact]
+		public void FacebookOnTheDeviceMergesItsFriends() {
+			server.Dispose();
+			// A guest, whom no other test has merged for.
+			server = Game.Server();
+			GlobalModel.socialModel = new SocialModel();
+			var commands = Path.GetTempFileName();
+			File.WriteAllText(commands, "open FriendListModule\n");
+			try {
+				StandIn.Program.Main(new[] { "--facebook", "5081", commands });
+				Game.Pump(() => GlobalModel.socialModel.findFriendById(81) != null);
+			} finally {
+				Velleza.Plugin.Facebook.FbHelper.SignedIn = null;
+				UserPreferences.LastLoginType = LoginType.Guest;
+			}
+		}
+
+		[Fact]
+		public void TheDeviceFillsTheContactFormsBindings() {
+			LaunchAndAwaitFriends();
+			device.Run("open ContactUsModule Mail=ayla@example.com Message=Chips_gone");
+			device.Run("call ContactUsModule SendContactForm");
+			Assert.Contains("raised ContactUsModule.OnSuccess", output.ToString());
+			Game.Pump(() => Game.Await(Api.FetchFriendMessages(0)).Exists(m => m.Text == "Chips_gone"));
+		}
+
+		[Fact]
+		public void TheDeviceHandsARowOfTheListToTheInvite() {
+			LaunchAndAwaitFriends();
+			using var baris = new Peer("device-2");
+			var rows = new Binding(null, TableInviteModule.TableInviteListTag);
+			TableInviteModule.LastCheckTime = 0;
+			device.Run("open TableInviteModule");
+			Game.Pump(() => (rows.Value as List<TableInviteModel>)?.Count > 0);
+			device.Run("call TableInviteModule InviteToTable 0");
+			Assert.Equal("Ayla", baris.Next(p => p.ToInt("c") == GameNetwork.CMD_TABLE_INVITE).ToString("name"));
+		}
 	}
 }

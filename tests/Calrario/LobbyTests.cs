@@ -151,6 +151,21 @@ namespace Tests.Calrario
 			Assert.Same(list, again.ListBinding.Value);
 		}
 
+		[Fact]
+		public void SittingTellsFriendsWhereThePlayerIs() {
+			using var baris = new Peer("device-2");
+			JoinAndSit(11, 1);
+			var heard = baris.Next(p => p.ToString("s") == "f/1" && p.ToDynamic("p")?.ToString("loc") == "1/11").ToDynamic("p");
+			Assert.Equal((11, true), (heard.ToInt("table"), heard.ToBool("online")));
+		}
+
+		[Fact]
+		public void TheLoginAnswerCarriesTheChatBan() {
+			Assert.False(GlobalModel.chatBan);
+			Game.Login("device-4");
+			Assert.True(GlobalModel.chatBan);
+		}
+
 		static EditText Edit => (EditText)Window.Front.CurrentFocus;
 		static Button OkButton => (Button)((ViewGroup)((ViewGroup)Window.Front.DecorView).GetChildAt(0)).GetChildAt(1);
 

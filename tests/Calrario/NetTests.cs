@@ -36,6 +36,8 @@ namespace Tests.Calrario
 			using (var server = Game.Server()) {
 				var friend = new Peer("device-2");
 				GlobalModel.lobbyId = "lobby-7";
+				// Nothing published yet, as at the app's start: earlier tests' places would stand in for the lobby.
+				typeof(SocialNetwork).GetField("sentProps", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new Dynamic());
 				Game.Login("device-1");
 				var social = GlobalModel.socialModel;
 				SocialNetwork.I.resetListRequests();

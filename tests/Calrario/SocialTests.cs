@@ -245,6 +245,10 @@ namespace Tests.Calrario
 					Type(nick);
 				}
 				Assert.Equal("Aylin", Heard(baris, p => p != null && p.ContainsKey("name")).ToString("name"));
+				Game.Pump(() => GlobalModel.myNick == "Aylin");
+				Assert.Equal((4, 10500L), (GlobalModel.myAvatarId, GlobalModel.myMoney));
+				Open(new EditProfileModule());
+				Assert.Equal("Aylin", EditProfileModule.SelectedNick.Value);
 
 				var avatars = Open(new AvatarList());
 				Game.Pump(() => (avatars.ListBinding.Value as List<object>)?.Count == 4);
@@ -266,6 +270,41 @@ namespace Tests.Calrario
 					ece.Send(SocialNetwork.CMD_UPDATEFRIENDSHIP, new Dynamic { { "op", SocialNetwork.OP_ADD_FRIEND }, { "target", 1 } });
 					Game.Pump(() => notice.NotificationInfo.Value.ToString("Nick") == "Ece");
 					Assert.Equal(-1, notice.NotificationInfo.Value.ToInt("Type"));
+				} finally {
+					Notification.Setup(null);
+				}
+			}
+		}
+
+		[Fact]
+		public void AnOpenChatShowsAFriendsNewMessageAndHeStaysOnline() {
+			using (var server = Start("device-1"))
+			using (var baris = new Peer("device-2")) {
+				var chat = Open(new ChatModule(), 2);
+				Game.Pump(() => chat.MessageCount.Value.ToInt() == 3);
+				new System.Net.Http.HttpClient().GetStringAsync(server.ApiUrl + "message?pid=2&a=nm&fid=1&text=yo").Wait();
+				baris.Send(SocialNetwork.CMD_MSG, new Dynamic { { "s", "f/1" }, { "p", new Dynamic { { "unreadcount", 1 } } } });
+				Game.Pump(() => chat.MessageCount.Value.ToInt() == 4);
+				Assert.True(Friend(2).Online);
+			}
+		}
+
+		[Fact]
+		public void AFriendWhoSitsStaysOnlineAndHisTableGivesTheRoomNotice() {
+			using (Start("device-1"))
+			using (var baris = new Peer("device-2")) {
+				var notice = Open(new NotificationModule());
+				var types = new List<string>();
+				notice.NotificationInfo.OnChange = (s, value, old) => { types.Add(value.ToString("Type")); return true; };
+				Notification.Setup(new ModuleNotification());
+				try {
+					baris.Send(GameNetwork.CMD_JOIN_LOBBY, new Dynamic { { "lobby", "1" } });
+					baris.Send(GameNetwork.CMD_SITDOWN, new Dynamic { { "lobby", "1" }, { "table", 12 }, { "seat", 1 } });
+					baris.Next(p => p.ToInt("c") == GameNetwork.CMD_SITDOWN);
+					baris.Send(SocialNetwork.CMD_CHANNEL_PROPERTY, new Dynamic { { "s", "f/2" }, { "p", new Dynamic { { "loc", "1/12" }, { "table", 12 } } } });
+					Game.Pump(() => types.Contains("-4"));
+					Assert.DoesNotContain("-3", types);
+					Assert.True(Friend(2).Online && Friend(2).TableId == 12);
 				} finally {
 					Notification.Setup(null);
 				}
