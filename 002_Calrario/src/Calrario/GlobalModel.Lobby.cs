@@ -51,7 +51,6 @@ namespace Calrario
 			Lobby = getLobbyInfo(id);
 			LobbyIndex = lobbyList.IndexOf(Lobby);
 			lobbyName = Lobby.ToString("name");
-			Net.SocialNetwork.sendPropertyUpdateForFriends(new Dynamic { ["loc"] = id, ["table"] = null });
 			Binding.DispatchByTag(Module.LobbyListModule.CurrentLobbyTag, new Dynamic { ["Id"] = LobbyIndex, ["Name"] = lobbyName });
 		}
 	}

@@ -60,7 +60,6 @@ namespace Calrario.Net
 					break;
 				case CMD_SITDOWN:
 					GlobalModel.tableModel.seats = packet.ToDynamic("table").ToList<object>("seats");
-					SocialNetwork.sendPropertyUpdateForFriends(new Dynamic { ["loc"] = GlobalModel.lobbyId + "/" + packet.ToDynamic("table").ToInt("id"), ["table"] = packet.ToDynamic("table").ToInt("id") });
 					break;
 				case CMD_AVAILABLE_PLAYERS:
 					Binding.DispatchByTag(TableInviteModule.TableInviteListTag, TableInviteModule.Refresh(packet.ToList<object>("p")));

@@ -68,6 +68,20 @@ namespace Calrario.Net
 					GlobalModel.socialModel.RefreshBlockedFriendList(message["bf"] as List<object>);
 					break;
 				}
+
+				// Friends hear where the player is: the joined lobby, or lobby/table and the table he sits at.
+				case GameNetwork.CMD_JOIN_LOBBY:
+				{
+					sendPropertyUpdateForFriends(new Velleza.Dynamic { {"loc", message.ToString("lobby")}, {"table", null} });
+					break;
+				}
+
+				case GameNetwork.CMD_SITDOWN:
+				{
+					int table = message.ToDynamic("table").ToInt("id");
+					sendPropertyUpdateForFriends(new Velleza.Dynamic { {"loc", GlobalModel.lobbyId + "/" + table}, {"table", table} });
+					break;
+				}
 			}
 		}
 	            
