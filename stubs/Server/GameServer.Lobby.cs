@@ -97,7 +97,6 @@ namespace Calrario.Server
 				System.Threading.Tasks.Task.Delay(seed.ToDynamic("game").ToInt("seconds") * 1000).ContinueWith(_ => EndGame(t));
 			}
 			ToTable(t, new Dynamic { { "c", GameNetwork.CMD_SITDOWN }, { "table", TableView(t) } });
-			PushToFriends(me, new Dynamic { { "table", t.Id } });
 		}
 
 		// A game's end reaches each player seated, with the seats and the winner: the first seat taken
