@@ -22,11 +22,22 @@ namespace Tests.Calrario
 		}
 
 		public void Dispose() {
-			Scene2D.currentScene = null;
+			Game.On(() => Scene2D.currentScene = null);
 			Script.Args = new object[0];
-			// A league fetch still on its way is answered for this test's player: let it land
-			// before the next test logs in as another.
-			System.Threading.Thread.Sleep(300);
+			// A module left alive would hear a later test's game end and fetch the league for that
+			// test's player; one whose fetch is still on its way lives until it lands.
+			Game.Pump(() => {
+				GC.Collect();
+				GC.WaitForPendingFinalizers();
+				return opened.All(m => !m.IsAlive);
+			});
+		}
+
+		readonly List<WeakReference> opened = new List<WeakReference>();
+
+		T Open<T>(T module) where T : Sprite2D {
+			opened.Add(new WeakReference(module));
+			return RewardTests.Open(module);
 		}
 
 		LeaderBoardModule Board(Log log) {

@@ -152,7 +152,9 @@ namespace Tests.Calrario
 				Game.Pump(() => events.ListBinding != null);
 				Assert.Same(EventModel.GetEvents(), events.ListBinding.Value);
 				Game.On(() => events.ClaimEvent(1));
-				Game.Pump(() => EventModel.GetEvents()[0].ToBool("claimed"));
+				// The list is refilled on the game thread, so it is read there.
+				bool claimed = false;
+				Game.Pump(() => { Game.On(() => claimed = EventModel.GetEvents()[0].ToBool("claimed")); return claimed; });
 				Assert.Equal(40500L, GlobalModel.myMoney);
 			}
 		}

@@ -21,7 +21,7 @@ namespace Tests.Core {
 			using var server = new HttpListener();
 			server.Prefixes.Add($"http://127.0.0.1:{port}/");
 			server.Start();
-			var release = new ManualResetEventSlim();
+			ManualResetEventSlim release = new ManualResetEventSlim(), arrived = new ManualResetEventSlim(), answered = new ManualResetEventSlim();
 			new Thread(() => {
 				while (server.IsListening) {
 					HttpListenerContext c;
@@ -29,13 +29,14 @@ namespace Tests.Core {
 					new Thread(() => {
 						try {
 							var path = c.Request.Url.AbsolutePath;
-							if (path == "/slow") release.Wait();
+							if (path == "/slow") { arrived.Set(); release.Wait(); }
 							byte[] body = path == "/echo" ? new BinaryReader(c.Request.InputStream).ReadBytes(64) : Encoding.UTF8.GetBytes(c.Request.HttpMethod + " ü");
 							c.Response.StatusCode = path == "/missing" ? 404 : 200;
 							c.Response.OutputStream.Write(body);
 							c.Response.Close();
 						} catch (System.Exception) {
 						}
+						if (c.Request.Url.AbsolutePath == "/slow") answered.Set();
 					}).Start();
 				}
 			}) { IsBackground = true }.Start();
@@ -51,10 +52,10 @@ namespace Tests.Core {
 			Start("text");
 			Start("echo", "a=1", true);
 			Start("missing");
-			Assert.True(CoreDevice.Until(() => got.Count == 3));
+			Assert.True(CoreDevice.Until(() => got.Count == 3) && arrived.Wait(5000));
 			slow.Cancel();
 			release.Set();
-			Thread.Sleep(100);
+			Assert.True(answered.Wait(5000));
 			CoreDevice.Settle();
 			Assert.Equal("GET ü", got["text"]);
 			Assert.Equal(Encoding.UTF8.GetBytes("a=1"), got["echo"]);
@@ -111,9 +112,10 @@ namespace Tests.Core {
 			using var peer2 = server.AcceptTcpClient();
 			Assert.True(CoreDevice.Until(() => log.Count == 5));
 			closed.close();
+			peer2.ReceiveTimeout = 5000;
+			Assert.Equal(0, peer2.GetStream().Read(new byte[1]));
 			peer2.GetStream().Write(Frame("late"));
 			peer2.Close();
-			Thread.Sleep(100);
 			CoreDevice.Settle();
 			Assert.Equal(new[] { "a:connect", "a:one", "a:two", "a:disconnect", "b:connect" }, log);
 			server.Stop();
