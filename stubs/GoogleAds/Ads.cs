@@ -27,9 +27,9 @@ namespace Android.Gms.Ads
 
 		static RewardedVideoAd _rewardedVideoAd;
 
-		/// <summary>The app's one rewarded video ad.</summary>
+		/// <summary>The app's one rewarded video ad; a destroyed one is replaced by a new one.</summary>
 		public static IRewardedVideoAd GetRewardedVideoAdInstance(Context context) {
-			return _rewardedVideoAd ?? (_rewardedVideoAd = new RewardedVideoAd());
+			return _rewardedVideoAd != null && !_rewardedVideoAd.IsDestroyed ? _rewardedVideoAd : (_rewardedVideoAd = new RewardedVideoAd());
 		}
 	}
 

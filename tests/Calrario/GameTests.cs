@@ -102,11 +102,11 @@ namespace Tests.Calrario
 				string opened = null;
 				Device.OpenUrl = url => opened = url;
 				GlobalModel.myId = 1;
-				Rate.Singleton.Setup(3, 10, 2, 1, true);
+				// A game that ends before the server answers keeps the first day.
+				Game.On(() => { Rate.Singleton.Setup(3, 10, 2, 1, true); Rate.Singleton.IncrementPlayScore(3); });
 				Game.Pump(() => Storage.Load<Dynamic>("__rateV2Status__1").ToBool("IsFirstDay"));
-				Rate.Singleton.IncrementPlayScore(3);
 				Assert.True(Rate.Singleton.Check());
-				Rate.Singleton.RateUs(false, "app");
+				Game.On(() => Rate.Singleton.RateUs(false, "app"));
 				Assert.False(Rate.Singleton.Check());
 
 				var again = new Rate();

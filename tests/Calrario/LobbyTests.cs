@@ -125,6 +125,10 @@ namespace Tests.Calrario
 			Game.On(() => m.SitDownTable(0, "seat2"));
 			Until(() => GlobalModel.tableModel.seats.Count == 4 && !GlobalModel.tableModel.isSeatEmpty(2));
 			Assert.Equal(1, GlobalModel.tableModel.seats[2].ToInt("id"));
+
+			// The carousel's fourth slot has no lobby; the first lobby can be joined first.
+			Game.On(() => { m.JoinTable(3); m.JoinTable(0); });
+			Until(() => GlobalModel.lobbyId == "1");
 		}
 
 		[Fact]

@@ -112,6 +112,13 @@ namespace Tests.Calrario
 				Assert.Equal(new object[] { "III", "II", "I" }, (List<object>)LeagueInfoModule.DivisionListBinding.Value);
 				Assert.Equal(14, info.MockPlayerCount.Value);
 				Assert.Equal(0, log.Count("error"));
+
+				// Another player, with no league stored, logs in while this player's changed group is on its way.
+				server.GamePlayed(3, 100);
+				System.Threading.Tasks.Task<LeagueModel> late = null;
+				Game.On(() => { late = LeagueModel.UpdateLeague(true); GlobalModel.myId = 99; });
+				Assert.Equal(3, Game.Await(late).List.Count);
+				Assert.Equal("", ((MyLeagueInfoModel)LeagueModule.MyGroup.Value).NextDivision);
 			}
 		}
 

@@ -223,6 +223,9 @@ namespace Tests.Calrario
 				var chat = Open(new ChatModule(), -1);
 				Game.Pump(() => chat.MessageCount.Value.ToInt() == 2 && GlobalModel.UnreadContactMessageCount == 0);
 				Assert.Equal(new[] { "Welcome to Calrario", "my chips are gone" }, Messages(chat).Where(m => !m.IsDateRow).Select(m => m.Text));
+				// Opened with no argument, the chat shows the contact thread too.
+				var contact = Open(new ChatModule());
+				Game.Pump(() => contact.MessageCount.Value.ToInt() == 2);
 			}
 		}
 

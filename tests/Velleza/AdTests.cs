@@ -31,6 +31,10 @@ namespace Tests.Core {
 			Assert.False(video.IsPaused);
 			CoreDevice.OnUi(a.PerformDestroy);
 			Assert.True(video.IsDestroyed);
+			// The activity is created anew: the next load gets a live ad.
+			ads.LoadRewardedVideo("unit");
+			CoreDevice.Settle();
+			Assert.Equal("ready", log[^1]);
 		}
 
 		[Fact]
@@ -41,12 +45,14 @@ namespace Tests.Core {
 			ads.OnInterstitialReady = () => log.Add("ready");
 			ads.OnInterstitialError = e => log.Add("error:" + e);
 			int shown = InterstitialAd.ShowCount;
+			new AdAPI().ShowInterstitial();
 			ads.LoadInterstitial("unit");
 			CoreDevice.Settle();
 			ads.ShowInterstitial();
 			ads.LoadInterstitial("");
 			CoreDevice.Settle();
 			ads.ShowInterstitial();
+			CoreDevice.Settle();
 			Assert.Equal(shown + 1, InterstitialAd.ShowCount);
 			Assert.Equal(new[] { "ready", "error:1" }, log);
 		}

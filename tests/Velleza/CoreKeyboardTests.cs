@@ -44,13 +44,13 @@ namespace Tests.Core {
 		[Fact]
 		public void EachShowCompletesOnceAndCancelsKeepText() {
 			var a = CoreDevice.Activity;
-			Keyboard.Text = "kept"; Keyboard.ReturnKeyType = ReturnKeyType.Done;
+			Keyboard.Text = "kept"; Keyboard.ReturnKeyType = ReturnKeyType.Done; Keyboard.Type = KeyboardType.Normal;
 			var seen = new List<string>();
 			Action record(string name) => () => seen.Add(name + (Keyboard.Canceled ? ":cancel:" : ":ok:") + Keyboard.Text);
 			Keyboard.Show(record("replaced"));
 			Keyboard.Show(record("button"));
 			CoreDevice.Settle();
-			CoreDevice.OnUi(() => { Edit.Type("!"); OkButton.PerformClick(); });
+			CoreDevice.OnUi(() => { Assert.True(Edit.InputType.HasFlag(InputTypes.ClassText)); Edit.Type("!"); OkButton.PerformClick(); });
 			Assert.True(CoreDevice.Until(() => seen.Count == 1));
 			Keyboard.ReturnKeyType = ReturnKeyType.Continue;
 			Keyboard.Show(record("continue"));

@@ -29,7 +29,10 @@ namespace Tests
 			Assert.Equal(1, nested[0][0].Id);
 			Assert.Equal(Kind.Two, nested[0][0].Kind);
 			Assert.Empty(nested[1]);
+			Assert.Equal(new[] { "a", "b" }, Deserialize<List<string>>("[\"a\",\"b\"]"));
+			Assert.Equal(new[] { 1L, 2L }, Deserialize<List<long>>("[1,2]"));
 			Assert.Equal(7, Deserialize<Item>("{\"id\":7}").Id);
+			Assert.Equal(9.99f, Deserialize<global::Calrario.Model.OfferModel>("{\"fakeprice\":9.99}").FakeChip);
 			Assert.Null(JsonModel.Deserialize<Item>(null));
 			JsonModel.MapType(typeof(Shape), typeof(Circle));
 			Assert.IsType<Circle>(Deserialize<Shape>("{}"));

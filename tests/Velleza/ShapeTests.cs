@@ -91,5 +91,9 @@ public class ShapeTests
 	{
 		Mesh mesh = Build(b => { b.BeginFill(0xFFFFFFFF); b.MoveTo(0, 0); b.DrawArc(0, 0, 10, 130, 140); b.EndFill(); });
 		Assert.Equal(40 * 3, mesh.IndexCount);
+
+		// 90 back to 0 ends at angle 0, right of the centre, not at 180.
+		Mesh back = Build(b => { b.BeginFill(0xFFFFFFFF); b.MoveTo(0, 0); b.DrawArc(0, 0, 10, 90, 0, 2); b.EndFill(); });
+		Assert.Contains(back.Vertices[..back.VertexCount], v => v.Pos.X > 9.9f);
 	}
 }

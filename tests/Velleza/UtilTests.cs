@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using Velleza;
 using Velleza.Util;
 using Xunit;
@@ -24,6 +25,7 @@ namespace Tests
 			CultureInfo.CurrentCulture = new CultureInfo("en-US");
 			Locale.Current = "en";
 			Assert.Equal("1,234,567.89", Format.numberFormat(1234567.891));
+			Assert.Equal("-123,456", Format.numberFormat(-123456));
 			Assert.Equal("$1,500", Format.moneyFormat(1500));
 			Assert.Equal("$2.5M", Format.moneyFormatRound(2500000));
 			Assert.Equal("01:02:05", Format.ToTime(3725));
@@ -44,9 +46,12 @@ namespace Tests
 			Assert.Equal("İyi Oyunlar", Format.CamelCase("iyi OYUNLAR"));
 
 			Locale.Current = "de";
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			Assert.Equal("1.234,5", Format.numberFormat(1234.5));
 			Assert.Equal("$2,5Mio", Format.moneyFormatRound(2500000));
 			Assert.Equal("vor 3 Wochen", Format.MinutesToAgo(3 * 7 * 24 * 60));
 			Assert.Equal("ISTANBUL", Format.Upper("istanbul"));
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
 			Locale.Current = "en";
 		}
 
@@ -103,6 +108,7 @@ namespace Tests
 				Assert.InRange(Velleza.Util.Random.Float(-1, 1), -1, 1);
 			}
 			Assert.Matches("^[ab]{16}$", Velleza.Util.Random.String(16, "ab"));
+			Assert.InRange(Velleza.Util.Random.String(2000, "ab").Count(c => c == 'b'), 800, 1200);
 		}
 	}
 }

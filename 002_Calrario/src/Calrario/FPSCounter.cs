@@ -59,6 +59,9 @@ namespace Calrario
             TickCount = 0;
             TickIndex = 0;
             TickSum = 0;
+            // The first sample counts a whole second from here.
+            FPSTimer = Platform.GetActualTimer();
+            FPS = 0;
         }
 
         static int CalcAverageTick(int newtick)
@@ -123,6 +126,8 @@ namespace Calrario
         static void OnResume()
         {
             IsActive = true;
+            FPSTimer = Platform.GetActualTimer();
+            FPS = 0;
         }
     }
 }

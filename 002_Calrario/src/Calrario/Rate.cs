@@ -60,6 +60,8 @@ namespace Calrario
                 _rateModel.IsFirstDay = true;
                 // The first-day period ends one day after setup, in milliseconds.
                 _rateModel.FirstDayDate = Now() + ONEDAY;
+                // Stored at once, so a score saved before the server answers keeps the first day.
+                SaveRateModel(_rateModel, _playerId);
             }
 
             var rateFromServer = await Api.Ask2Rate(_playerId);

@@ -69,7 +69,7 @@ namespace Velleza
         {
             GameActivity.I.RunOnUiThread(() =>
          {
-             if (_rewardedVideoAd.IsLoaded)
+             if (_rewardedVideoAd != null && _rewardedVideoAd.IsLoaded)
                  _rewardedVideoAd.Show();
          });
         }
@@ -87,6 +87,11 @@ namespace Velleza
         private void HandleDestroyEvent()
         {
             _rewardedVideoAd.Destroy(GameActivity.I);
+            // The next load builds a fresh instance for the new activity and subscribes again.
+            _rewardedVideoAd = null;
+            GameActivity.PauseEvent -= HandlePauseEvent;
+            GameActivity.ResumeEvent -= HandleResumeEvent;
+            GameActivity.DestroyEvent -= HandleDestroyEvent;
         }
 
         public void OnRewarded(IRewardItem reward)
@@ -158,8 +163,13 @@ namespace Velleza
 
         public void ShowInterstitial()
         {
-            if (_interstitialAd.IsLoaded)
-                _interstitialAd.Show();
+            // The ad loaded now is shown, even if a load right after this call replaces it.
+            var interstitialAd = _interstitialAd;
+            GameActivity.I.RunOnUiThread(() =>
+            {
+                if (interstitialAd != null && interstitialAd.IsLoaded)
+                    interstitialAd.Show();
+            });
         }
 
         static AdAPI _singleton;

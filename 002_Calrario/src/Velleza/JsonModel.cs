@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Collections.Concurrent;
+using System.Globalization;
 
 namespace Velleza
 {
@@ -80,7 +81,8 @@ namespace Velleza
                     }
                     else
                     {
-                        list.Add(Deserialize<object>(item));
+                        // Strings and numbers are kept, numbers converted to the item type.
+                        list.Add(generic_type.IsInstanceOfType(item) ? item : Convert.ChangeType(item, generic_type, CultureInfo.InvariantCulture));
                     }
 
                 }

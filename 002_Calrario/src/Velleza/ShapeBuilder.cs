@@ -140,7 +140,10 @@ namespace Velleza
 				a2.setTo( x1 + dx, y1 + dy );
 				b1.setTo( x1 + ex, y1 + ey );
 				b2.setTo( x2 + ex, y2 + ey );
-				GetLineIntersection( a1, a2, b1, b2, c );
+				// Parallel offset edges, where the path turns back on itself, have no intersection;
+				// the corner's own offset point stands in for it.
+				if ( !GetLineIntersection( a1, a2, b1, b2, c ) )
+					c.setTo( a2.x, a2.y );
 
 				builder.AddVertex( c.x, c.y, line.Color );
 
@@ -148,7 +151,8 @@ namespace Velleza
 				a2.setTo( x1 - dx, y1 - dy );
 				b1.setTo( x1 - ex, y1 - ey );
 				b2.setTo( x2 - ex, y2 - ey );
-				GetLineIntersection( a1, a2, b1, b2, c );
+				if ( !GetLineIntersection( a1, a2, b1, b2, c ) )
+					c.setTo( a2.x, a2.y );
 
 				builder.AddVertex( c.x, c.y, line.Color );
 			}
@@ -281,8 +285,8 @@ namespace Velleza
 			var p = Points.Add();
 			p.setTo( 0, 0 );
 			Fills.Clear();
-			this._StartNewFill( false );
 			LineWidth = 0;
+			this._StartNewFill( false );
 		}
 
 		public void LineStyle( float thickness = 0, uint color = 0 )
@@ -441,9 +445,9 @@ namespace Velleza
 			if ( startAngle == endAngle )
 				return;
 
-			// segments+1 points are produced, angles running from 360 - startAngle downward by
-			// step, so e.g. 0 to 90 with 40 segments walks 2.25 degrees at a time.
-			float step = Mathf.Abs( startAngle - endAngle ) / segments;
+			// segments+1 points are produced, angles running from 360 - startAngle to 360 - endAngle
+			// by step, so e.g. 0 to 90 with 40 segments walks 2.25 degrees at a time.
+			float step = ( endAngle - startAngle ) / segments;
 
 			float angle = 360f - startAngle;
 			for ( int i = 0; i <= segments; i++ ) {

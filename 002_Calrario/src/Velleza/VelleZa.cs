@@ -85,12 +85,13 @@ namespace Velleza {
 					type |= (int)Android.Text.InputTypes.ClassNumber;
 					break;
 				case KeyboardType.Email: 
-					type |= (int)Android.Text.InputTypes.TextVariationEmailAddress;
+					type |= (int)(Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationEmailAddress);
 					break;
 				case KeyboardType.Url:
-					type |= (int)Android.Text.InputTypes.TextVariationUri;
+					type |= (int)(Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationUri);
 					break;
 				default: 
+					type |= (int)Android.Text.InputTypes.ClassText;
 					break;
 			}
 			return type;
@@ -204,6 +205,8 @@ namespace Velleza {
 			 contentView.AddView(_editText);
 				
 			_button = new Button(GameActivity.I);
+			// The id the text field's LeftOf rule names.
+			_button.Id = 1057292290;
 			if (Keyboard.ButtonText != null) {
 				_button.Text = Keyboard.ButtonText;
 			}
@@ -515,6 +518,8 @@ namespace Velleza {
 					}
 				}
 			} catch (Exception) {
+			} finally {
+				connection?.Disconnect();
 			}
 			// Unless the request was canceled, the callback always fires, receiving null on
 			// failure.

@@ -31,11 +31,11 @@ namespace Calrario.Module
 			}
 			set
 			{
-				// -1 maps to 0. Any other id that is not a known friend is ignored, so FriendId
-				// keeps its old value and no fetch starts.
+				// -1 and 0 map to 0, the contact thread. Any other id that is not a known friend is
+				// ignored, so FriendId keeps its old value and no fetch starts.
 				if(value != _friendId)
 				{
-					if(value == -1)
+					if(value == -1 || value == 0)
 					{
 						_friendId = 0;
 						Update();

@@ -17,9 +17,9 @@ namespace Calrario.Module
 
         public void SendContactForm()
         {
-            // Mail starts as null, so sending fails until an address is bound; the format is not
-            // checked here.
-            if(Mail.Value?.ToString() != null && Message.Value?.ToString() != null)
+            // Mail starts as null, so sending fails until an address is bound, and an empty message
+            // is not sent; the format is not checked here.
+            if(Mail.Value?.ToString() != null && !string.IsNullOrEmpty(Message.Value?.ToString()))
             {
                 Api.Contact(GlobalModel.myId, Mail.Value.ToString(), Message.Value.ToString(), 3, null, null);
                 

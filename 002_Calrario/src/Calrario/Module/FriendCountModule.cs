@@ -17,12 +17,7 @@ namespace Calrario.Module
         public Binding RequestedFriendCount = new Binding(GlobalModel.RequestedFriendCount);
         public Binding RequestedFriendCountAny = new Binding(GlobalModel.RequestedFriendCountAny);
         public Binding OfflineFriendCount = new Binding(GlobalModel.socialModel.friends.Count - GlobalModel.OnlineFriendCount);
-        /// <summary>
-        /// The initial offline-not-pending value subtracts OnlineFriendCount and
-        /// RequestedFriendCount, while Refresh subtracts OnlineNotPendingFriendCount and
-        /// RequestedFriendCountAny, so the first value can differ from later ones.
-        /// </summary>
-        public Binding OfflineNotPendingFriendCount = new Binding(GlobalModel.socialModel.friends.Count - GlobalModel.OnlineFriendCount - GlobalModel.RequestedFriendCount);
+        public Binding OfflineNotPendingFriendCount = new Binding(GlobalModel.socialModel.friends.Count - GlobalModel.OnlineNotPendingFriendCount - GlobalModel.RequestedFriendCountAny);
         public Binding FriendCount = new Binding(GlobalModel.socialModel.friends.Count);
         public Binding LastPlayedCount = new Binding(GlobalModel.socialModel.lastPlayed.Count);
         public Binding BlockedFriendCount = new Binding(GlobalModel.socialModel.BlockedFriends.Count);

@@ -47,7 +47,7 @@ namespace Calrario.Module
                     LobbyCount.Value = GlobalModel.lobbyList.Count;
                     // Fires only on the first non-empty load after an empty list, so the requested
                     // lobby is announced once rather than on every periodic refresh.
-                    if (((List<object>)old).Count == 0)
+                    if (((List<object>)old).Count == 0 && ((List<object>)val).Count > 0)
                     {
                         Binding.DispatchByTag(LobbyTag, GlobalModel.RequestedLobby);
                         OnLobbyListInitialized?.Invoke(this);

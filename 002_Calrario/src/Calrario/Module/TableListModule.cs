@@ -28,7 +28,7 @@ namespace Calrario.Module
         public const string TableListTag = "TableList";
         public int CurrentIndex = 0;
         private int _lastLobby = -1;
-        private int PendingTableIndex = 0;
+        private int PendingTableIndex = -1;
 
         public Action<Sprite2D> TableListRefreshed;
 
@@ -145,7 +145,7 @@ namespace Calrario.Module
 
         public void JoinTable(int index)
         {
-            if (index != PendingTableIndex && index >= 0 && index < GlobalModel.tableList.Count)
+            if (index != PendingTableIndex && index >= 0 && index < GlobalModel.lobbyList.Count)
             {
                 GameNetwork.sendJoinLobby(GlobalModel.lobbyList[index].ToString("id"));
                 PendingTableIndex = index;

@@ -212,8 +212,10 @@ namespace Calrario.Model
             }
             MyLeagueModel.RankChangeList = rankChangeList;
             League.List.ForEach(item => item.SetRankChange());
-            // Depends on Rank having been set in CheckLeagueParameters for the current player.
-            MyLeagueModel.RankChange = League.List[MyLeagueModel.Rank - 1].RankChange;
+            // The current player's own row; a list he is not in leaves his rank change as it was.
+            var mine = League.List.FirstOrDefault(item => item.Id == GlobalModel.myId);
+            if (mine == null) return;
+            MyLeagueModel.RankChange = mine.RankChange;
             Binding.DispatchByTag("LeagueModule:MyRankChange", MyLeagueModel.RankChange);
         }
 

@@ -61,13 +61,13 @@ namespace Calrario.Model
         /// Uses the stored MyLeagueModel.LeagueId, not this instance's LeagueId. Returns the
         /// division after the current one. From the last division it moves to the first division of
         /// the next league, or to the current league's first when already in the last league.
-        /// Returns null when Division is not in the list.
+        /// Returns null when Division is not in the list, and "" when the stored league is not.
         /// </summary>
         public string NextDivision
         {
             get {
                 var leagueList = LeagueInfoModel.LeagueInfo;
-                if (leagueList.Count < MyLeagueModel.LeagueId)
+                if (leagueList.Count < MyLeagueModel.LeagueId || MyLeagueModel.LeagueId < 1)
                 {
                     return "";
                 }

@@ -35,7 +35,7 @@ namespace Calrario.Model
             }
             if (((Dynamic)json).ContainsKey("fakeprice"))
             {
-                FakeChip = TypeExtensions.ToLong(json, "fakeprice");
+                FakeChip = TypeExtensions.ToFloat(json, "fakeprice");
             }
             // Reads the same "fakechipamount" key as Chip, as a string.
             OfferBackgroundImage = TypeExtensions.ToString(json, "fakechipamount");

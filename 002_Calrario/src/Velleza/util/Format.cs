@@ -27,9 +27,11 @@ namespace Velleza.Util
 		/// </summary>
 		public static string numberFormat(double number, int maxDecimals = 2, bool forceDecimals = false, bool siStyle = true)
 		{
-			// Splitting on "." relies on ToString using a dot as the decimal separator.
-			var parts = number.ToString().Split(".", StringSplitOptions.None);			
-			var part1 = parts[0];
+			// The invariant culture gives a dot as the decimal separator; the sign is kept out of
+			// the digit groups.
+			var parts = number.ToString(System.Globalization.CultureInfo.InvariantCulture).Split(".", StringSplitOptions.None);			
+			var sign = parts[0].StartsWith("-") ? "-" : "";
+			var part1 = parts[0].TrimStart('-');
 			var len = part1.Length;
 			var res = "";
 			var en = Locale.Current == "en";
@@ -52,7 +54,7 @@ namespace Velleza.Util
 				if (part2.Length > 0)
 					res = res + (en ? "." + part2 : "," + part2);
 			}
-			return res;
+			return sign + res;
 		}
 
 		public static string moneyFormat(double number, string language = null, int maxDecimals = 2, bool forceDecimals = false, bool siStyle = true)

@@ -28,7 +28,7 @@ namespace Velleza.Util
         {
             string randomString = "";
             for (int i = 0; i < length; i++)
-                randomString += charactersToUse[Int(0, charactersToUse.Length - 1)];
+                randomString += charactersToUse[Math.Min(Int(0, charactersToUse.Length), charactersToUse.Length - 1)];
             return randomString;
         }
 

@@ -21,6 +21,7 @@ namespace Android.Views
         public StatusBarVisibility SystemUiVisibility { get; set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
         public bool Clickable { get; set; }
+        public int Id { get; set; }
 
         public event EventHandler<FocusChangeEventArgs> FocusChange;
         public event EventHandler Click;
