@@ -60,7 +60,7 @@ namespace Tests
 			Storage.Delete("fps");
 			Assert.Equal(-1, Storage.Load("fps", -1));
 			Assert.Null(Storage.Load<string>("key", null));
-			Directory.Delete(Storage.Folder, true);
+			Storage.Delete("league/ranks");
 		}
 	}
 }
