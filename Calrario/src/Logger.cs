@@ -14,26 +14,26 @@ public class Logger
 	/// arguments are not evaluated in release builds.
 	/// </summary>
 	[Conditional("DEBUG")]
-	public static void Log(Object dyn)
+	public static void Log(Object message)
 	{
-		Console.WriteLine(dyn.ToString());
+		Console.WriteLine(message.ToString());
 	}
 
 	[Conditional("DEBUG")]
-	public static void LogErr(Object dyn)
+	public static void LogErr(Object message)
 	{
-		Console.Error.WriteLine(dyn.ToString());
+		Console.Error.WriteLine(message.ToString());
 	}
 
 	[Conditional("DEBUG")]
-	public static void LogVerbose(Object dyn)
+	public static void LogVerbose(Object message)
 	{
-		Console.WriteLine(dyn.ToString());
+		Console.WriteLine(message.ToString());
 	}
 
 	[Conditional("DEBUG")]
-	public static void LogSpecial(Object dyn)
+	public static void LogSpecial(Object message)
 	{
-		Console.WriteLine(dyn.ToString());
+		Console.WriteLine(message.ToString());
 	}
 }

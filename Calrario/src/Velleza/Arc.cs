@@ -41,7 +41,7 @@ namespace Velleza
 		public Arc()
 		{
 			// Animation drives Ratio through the X component of a Vec3.
-			Animation.RegisterAccessor( "Arc.Ratio", (Sprite2D sprite2D, Vec3 vec3 ) => { Arc arc = sprite2D as Arc; if ( arc != null ) arc.Ratio = vec3.X;} );
+			Animation.RegisterAccessor( "Arc.Ratio", ( sprite2D, vec3 ) => { Arc arc = sprite2D as Arc; if ( arc != null ) arc.Ratio = vec3.X;} );
 		}
 		
 		///////////////////////////////////// overrides

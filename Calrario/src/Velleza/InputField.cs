@@ -82,7 +82,7 @@ namespace Velleza
                     Width  = _initialWidth;
                     // Number pads are never treated as cancelled, so closing one still goes
                     // through the length checks.
-                    if (Keyboard.Canceled && InputType != 1)
+                    if (Keyboard.Canceled && InputType != (int)KeyboardType.NumberPad)
                     {
                         if (OnCancel != null)
                             OnCancel(this);

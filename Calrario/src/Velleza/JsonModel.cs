@@ -98,9 +98,9 @@ namespace Velleza
                 if (!_TypeMapping.TryGetValue(typeof(T), out type))
                     type = typeof(T);
                 Console.WriteLine("Generic: " + typeof(T) + " -> " + type);
-                var obj = (JsonModel)Activator.CreateInstance(type);
-                obj.Deserialize(json);
-                return (T)(object)obj;
+                var model = (JsonModel)Activator.CreateInstance(type);
+                model.Deserialize(json);
+                return (T)(object)model;
             }
 
             // support for enums

@@ -265,7 +265,6 @@ namespace Velleza
 			int cur = Points.Count;
 
 			Fill fill = this.Fills.Last;
-			int lineCount = fill.Lines.Count;
 			Line line = fill.Lines.Last;
 			// An empty last line is reused instead of adding a new one, so repeated style calls
 			// leave no zero-length runs.

@@ -139,7 +139,7 @@ namespace Velleza.Util
             int minut = value % 60;
             value -= minut;
             value /= 60;
-            return (value < 10 ? "0" : "") + ((int)value).ToString() + ":" + (minut < 10 ? "0" : "") + ((int)minut).ToString() + ":" + (second < 10 ? "0" : "") + ((int)second).ToString();
+            return (value < 10 ? "0" : "") + value.ToString() + ":" + (minut < 10 ? "0" : "") + minut.ToString() + ":" + (second < 10 ? "0" : "") + second.ToString();
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace Velleza.Util
             int hour = value % 24;
             value -= hour;
             value /= 24;
-            return "" + (value == 0 ? "" : ((int)value).ToString() + (Locale.Current == "en" ? " Days " : (Locale.Current == "de" ? " Tage " : " Gün "))) + (hour < 10 ? "0" : "") + ((int)hour).ToString() + ":" + (minut < 10 ? "0" : "") + ((int)minut).ToString() + ":" + (second < 10 ? "0" : "") + ((int)second).ToString();
+            return "" + (value == 0 ? "" : value.ToString() + (Locale.Current == "en" ? " Days " : (Locale.Current == "de" ? " Tage " : " Gün "))) + (hour < 10 ? "0" : "") + hour.ToString() + ":" + (minut < 10 ? "0" : "") + minut.ToString() + ":" + (second < 10 ? "0" : "") + second.ToString();
         }
 
         /// <summary>
@@ -175,9 +175,9 @@ namespace Velleza.Util
             value -= hour;
             value /= 24;
             var withDays = "";
-            withDays += (value == 0 ? "" : ((int)value).ToString() + (Locale.Current == "en" ? " D " : (Locale.Current == "de" ? " T " : " G ")));
-            withDays += (hour < 10 ? "0" : "") + ((int)hour).ToString() + (Locale.Current == "en" ? " H " : (Locale.Current == "de" ? " S " : " S "));
-            withDays += (minut < 10 ? "0" : "") + ((int)minut).ToString() + (Locale.Current == "en" ? " M " : (Locale.Current == "de" ? " M " : " D "));
+            withDays += (value == 0 ? "" : value.ToString() + (Locale.Current == "en" ? " D " : (Locale.Current == "de" ? " T " : " G ")));
+            withDays += (hour < 10 ? "0" : "") + hour.ToString() + (Locale.Current == "en" ? " H " : (Locale.Current == "de" ? " S " : " S "));
+            withDays += (minut < 10 ? "0" : "") + minut.ToString() + (Locale.Current == "en" ? " M " : (Locale.Current == "de" ? " M " : " D "));
             return withDays;
         }
 
@@ -221,7 +221,7 @@ namespace Velleza.Util
 
             var ts = DateTime.Now - dt;
             var minutes = ts.TotalMinutes;
-            return MinutesToAgo(((double)minutes).ToInt());
+            return MinutesToAgo(minutes.ToInt());
         }
 
         /// <summary>
@@ -321,26 +321,26 @@ namespace Velleza.Util
                 }
                 else
                 {
-                    return ((int)(value / 3600)).ToString() + (Locale.Current == "en" ? " hour " : (Locale.Current == "de" ? " Stunde " : " saat "));
+                    return (value / 3600).ToString() + (Locale.Current == "en" ? " hour " : (Locale.Current == "de" ? " Stunde " : " saat "));
                 }
             }
             if ((value / 60) > 0)
             {
                 if ((value / 60) > 1)
                 {
-                    return ((int)(value / 60)).ToString() + (Locale.Current == "en" ? " minutes " : (Locale.Current == "de" ? " Minuten " : " dakika "));
+                    return (value / 60).ToString() + (Locale.Current == "en" ? " minutes " : (Locale.Current == "de" ? " Minuten " : " dakika "));
                 }
                 else
                 {
-                    return ((int)(value / 60)).ToString() + (Locale.Current == "en" ? " minute " : (Locale.Current == "de" ? " Minute " : " dakika "));
+                    return (value / 60).ToString() + (Locale.Current == "en" ? " minute " : (Locale.Current == "de" ? " Minute " : " dakika "));
                 }
             }
             else if (value > 1)
             {
-                return "" + (int)(value) + (Locale.Current == "en" ? " seconds " : (Locale.Current == "de" ? " Sekunden " : " saniye "));
+                return "" + value + (Locale.Current == "en" ? " seconds " : (Locale.Current == "de" ? " Sekunden " : " saniye "));
             }
 
-            return "" + (int)(value) + (Locale.Current == "en" ? " second " : (Locale.Current == "de" ? " Sekunde " : " saniye "));
+            return "" + value + (Locale.Current == "en" ? " second " : (Locale.Current == "de" ? " Sekunde " : " saniye "));
 
         }
 

@@ -21,12 +21,11 @@ namespace Velleza.Util
         public static bool isColor(string str)
         {
             // Only '#', the first digit and the last digit are checked; the middle is not.
-            bool isColor = (str != null
+            return (str != null
                 && str.Length > 1
                 && str[0] == '#'
                 && isHexChar(str[1])
                 && isHexChar(str[str.Length - 1]));
-            return isColor;
         }
 
         /// <summary>
@@ -77,27 +76,27 @@ namespace Velleza.Util
             {
                 int end = p + len;
                 p++;
-                uint hh;
+                uint argb;
                 int shift;
                 // Eight digits supply their own alpha from bit 28 down; six digits start at bit 20
                 // under a fixed 0xff alpha.
                 if (len > 7)
                 {
                     shift = 28;
-                    hh = 0;
+                    argb = 0;
                 } 
                 else
                 {
                     shift = 20;
-                    hh = 0xff000000;
+                    argb = 0xff000000;
                 }
                 while (p < end)
                 {
-                    var n = Parser.hexCharToNumber(str[p++]);
-                    hh |= (uint)(n << shift);
+                    var digit = Parser.hexCharToNumber(str[p++]);
+                    argb |= (uint)(digit << shift);
                     shift -= 4;
                 }
-                color = hh;
+                color = argb;
             }
 
             return color;

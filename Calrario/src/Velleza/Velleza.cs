@@ -331,14 +331,13 @@ namespace Velleza {
 		public delegate void OnCreateEvent(Android.OS.Bundle savedInstanceState);
 		public static event OnCreateEvent CreateEvent;
 		protected override void OnCreate(Bundle savedInstanceState) {
-			var c = Thread.CurrentThread;
-			var t = Thread.CurrentThread;
+			var currentThread = Thread.CurrentThread;
 			// Fixes the culture to en-US for this thread and all new ones, so number and date
 			// formatting stay the same whatever the device locale.
-			var l = new CultureInfo("en-US");
-			CultureInfo.DefaultThreadCurrentUICulture = l;
-			CultureInfo.DefaultThreadCurrentCulture = l;
-			Thread.CurrentThread.CurrentCulture = t.CurrentUICulture = l;
+			var culture = new CultureInfo("en-US");
+			CultureInfo.DefaultThreadCurrentUICulture = culture;
+			CultureInfo.DefaultThreadCurrentCulture = culture;
+			Thread.CurrentThread.CurrentCulture = currentThread.CurrentUICulture = culture;
 			I = this;
 			RequestWindowFeature(WindowFeatures.NoTitle);
 			Window.DecorView.SystemUiVisibility = StatusBarVisibility.Hidden;
@@ -486,12 +485,12 @@ namespace Velleza {
 			try {
 				const string sslPrefix = "https:";
 				// A scheme-relative URL that starts with "//" is given the https scheme.
-				var u = url.StartsWith("//") ? sslPrefix + url : url;
+				var requestUrl = url.StartsWith("//") ? sslPrefix + url : url;
 
 				if ((int)Build.VERSION.SdkInt <= 19) {
-					connection = (HttpsURLConnection) new URL(u).OpenConnection();
+					connection = (HttpsURLConnection) new URL(requestUrl).OpenConnection();
 				} else {
-					connection = (HttpURLConnection) new URL(u).OpenConnection();
+					connection = (HttpURLConnection) new URL(requestUrl).OpenConnection();
 				}
 				// On API 19 and below, the connection uses TLSSocketFactory; this cast needs the
 				// URL to be https.
@@ -564,9 +563,9 @@ namespace Velleza {
 
 		internal void loop(object state) {
 			try {
-				string host = (string)((object[])state)[0], ahost = host;
-				int port = (int)((object[])state)[1], aport = port;
-				socket = new Java.Net.Socket(ahost, aport);
+				string host = (string)((object[])state)[0];
+				int port = (int)((object[])state)[1];
+				socket = new Java.Net.Socket(host, port);
 				// Reads block for at most 30 seconds; a timeout throws, which ends the loop as a
 				// disconnect.
 				socket.SoTimeout = 30000;
@@ -612,10 +611,10 @@ namespace Velleza {
 
 		internal void Flush() {
 			while (!closed) {
-				ByteArray b = null;
+				ByteArray buffer = null;
 				lock (writeBuffers) {
 					if (writeBuffers.Count > 0) {
-						b = writeBuffers[0];
+						buffer = writeBuffers[0];
 						writeBuffers.RemoveAt(0);
 					} else {
 						// flushing is cleared under the same lock that write() takes, so a buffer
@@ -624,12 +623,12 @@ namespace Velleza {
 						break;
 					}
 				}
-				if (b == null) break;
+				if (buffer == null) break;
 				try {
 					// Only the bytes from Position to Length are sent; a buffer whose write throws
 					// is dropped without being released.
-					output.Write(b.Buffer, b.Position, b.Length - b.Position);
-					ByteArray.Release(b);
+					output.Write(buffer.Buffer, buffer.Position, buffer.Length - buffer.Position);
+					ByteArray.Release(buffer);
 				} catch (Exception) {
 				}
 			}
@@ -714,11 +713,11 @@ namespace Velleza {
 			if (_queue.Count > 0) {
 				lock (_queue) {
 					while (_queue.Count > 0) {
-						Action m = _queue.Dequeue();
+						Action action = _queue.Dequeue();
 						// Each action runs while the queue lock is held, so an action that calls
 						// RunOnGameThread from another thread blocks that thread until the whole
 						// drain ends.
-						m();
+						action();
 					}
 				}
 			}
