@@ -56,8 +56,8 @@ namespace Com.Appsflyer.Adrevenue.Adnetworks {
 			// GetType() is used rather than typeof(AFWrapper) so a managed subclass gets an
 			// instance of its own Java type. The handle is set before FinishCreateInstance runs
 			// the Java constructor.
-			var __id = _members.InstanceMethods.StartCreateInstance ("()V", GetType (), null);
-			SetHandle (__id.Handle, JniHandleOwnership.TransferLocalRef);
+			var __r = _members.InstanceMethods.StartCreateInstance ("()V", GetType (), null);
+			SetHandle (__r.Handle, JniHandleOwnership.TransferLocalRef);
 			_members.InstanceMethods.FinishCreateInstance ("()V", this, null);
 		}
 
