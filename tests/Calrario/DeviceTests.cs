@@ -60,7 +60,7 @@ namespace Tests.Calrario
 		}
 
 		List<FriendModel> LaunchAndAwaitFriends() {
-			var friends = new Binding(null, CalrarioController.FriendListTag);
+			var friends = new Binding(null, FriendListModule.FriendListTag);
 			device.Launch(Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml"));
 			Assert.True(device.AwaitLogin(5000));
 			Game.Pump(() => friends.Value != null);
@@ -101,7 +101,7 @@ namespace Tests.Calrario
 		[Fact]
 		public void ALostConnectionLogsInAgainAndAsksForTheFriendListAgain() {
 			LaunchAndAwaitFriends();
-			var again = new Binding(null, CalrarioController.FriendListTag);
+			var again = new Binding(null, FriendListModule.FriendListTag);
 			server.Dispose();
 			server = Server();
 			Game.Pump(() => again.Value != null);

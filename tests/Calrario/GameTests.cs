@@ -8,6 +8,7 @@ using Android.OS;
 using Android.Provider;
 using Calrario;
 using Calrario.Model;
+using Calrario.Module;
 using Calrario.Screen;
 using Velleza;
 using Xunit;
@@ -30,9 +31,9 @@ namespace Tests.Calrario
 
 		[Fact]
 		public void SocialModelSortsUpdatesAndKeepsLastPlayedAndPublishesEachChange() {
-			var friends = new Binding(null, CalrarioController.FriendListTag);
-			var blocked = new Binding(null, CalrarioController.BlockedFriendListTag);
-			var played = new Binding(null, CalrarioController.LastPlayedTag);
+			var friends = new Binding(null, FriendListModule.FriendListTag);
+			var blocked = new Binding(null, BlockedFriendListModule.BlockedFriendListTag);
+			var played = new Binding(null, LastPlayedListModule.LastPlayedListTag);
 			GlobalModel.myId = 1;
 			var social = GlobalModel.socialModel = new SocialModel();
 			social.refreshFriendList(new List<object> { Friend(2, 1, false, 50), Friend(3, 1, true), Friend(4, 1, false, 10), Friend(5, 0, false) });

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Calrario;
 using Calrario.Model;
+using Calrario.Module;
 using Calrario.Net;
 using Velleza;
 using Xunit;
@@ -73,7 +74,7 @@ namespace Tests.Calrario
 		[Fact]
 		public void BlockManagerFetchesIdsAndKeepsThemWhenTheAnswerIsNull() {
 			using (var server = Game.Server()) {
-				var shown = new Binding(null, CalrarioController.BlockedFriendListTag);
+				var shown = new Binding(null, BlockedFriendListModule.BlockedFriendListTag);
 				GlobalModel.myId = 1;
 				BlockManager.FetchBlockedIds();
 				Game.Pump(() => BlockManager.IsBlocked(4));

@@ -43,7 +43,7 @@ namespace Tests.Calrario
 			var server = Game.Server();
 			Game.Login(key);
 			// Made after the login answer, so packets from an earlier server have all been handled.
-			var blocked = new Binding(null, CalrarioController.BlockedFriendListTag);
+			var blocked = new Binding(null, BlockedFriendListModule.BlockedFriendListTag);
 			GlobalModel.socialModel = new SocialModel();
 			SocialNetwork.I.resetListRequests();
 			Game.On(SocialNetwork.I.onConnect);

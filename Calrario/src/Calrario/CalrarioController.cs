@@ -6,18 +6,14 @@ namespace Calrario
 	/// <summary>The game: publishes the social model's changes to the tags the modules listen on.</summary>
 	public partial class CalrarioController : Game
 	{
-		public const string FriendListTag = "FriendListModule:FriendList";
-		public const string BlockedFriendListTag = "BlockedFriendListModule:BlockedFriendList";
-		public const string LastPlayedTag = "LastPlayedListModule:LastPlayed";
-
 		public static CalrarioController instance = new CalrarioController();
 
 		public void refreshFriendList() {
-			Binding.DispatchByTag(FriendListTag, GlobalModel.socialModel.SortedFriends);
+			Binding.DispatchByTag(Module.FriendListModule.FriendListTag, GlobalModel.socialModel.SortedFriends);
 		}
 
 		public void RefreshBlockedFriendList() {
-			Binding.DispatchByTag(BlockedFriendListTag, GlobalModel.socialModel.BlockedFriends);
+			Binding.DispatchByTag(Module.BlockedFriendListModule.BlockedFriendListTag, GlobalModel.socialModel.BlockedFriends);
 		}
 
 		/// <summary>BlockManager's ids changed: the blocked list is shown again.</summary>
@@ -26,7 +22,7 @@ namespace Calrario
 		}
 
 		public void refreshLastPlayedList() {
-			Binding.DispatchByTag(LastPlayedTag, GlobalModel.socialModel.lastPlayed);
+			Binding.DispatchByTag(Module.LastPlayedListModule.LastPlayedListTag, GlobalModel.socialModel.lastPlayed);
 		}
 
 		/// <summary>One friend changed (friend is null when the friendship ended): a notice, the list, and his new message to an open chat.</summary>

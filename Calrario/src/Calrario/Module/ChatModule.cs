@@ -15,13 +15,13 @@ namespace Calrario.Module
 		public const string ChatTag = "ChatModule:Chat";
 		public Binding ActiveFriend = new Binding(null, ChatTag);
 		public Binding CurrentFriend = new Binding();
-		public Binding FriendList = new Binding(GlobalModel.socialModel.friends, "FriendListModule:FriendList");
+		public Binding FriendList = new Binding(GlobalModel.socialModel.friends, FriendListModule.FriendListTag);
 		public Binding FriendAvatar = new Binding();
 		public Binding MyAvatar = new Binding(value: GlobalModel.myAvatarId);
 		public Binding MyNick = new Binding(value:GlobalModel.myNick);
 		public Binding MessageCount = new Binding(value: 0);
 
-		private long _currentFethingFriendId = -1;
+		private long _currentFetchingFriendId = -1;
 		private long _friendId = -99;
 		public long FriendId
 		{
@@ -100,16 +100,16 @@ namespace Calrario.Module
 
 			// Blocks a second fetch for the same friend while one is in flight; the marker returns
 			// to -1 after the await.
-			if(_currentFethingFriendId == FriendId )
+			if(_currentFetchingFriendId == FriendId )
 			{
 				return;
 			}
 			
-			_currentFethingFriendId = FriendId;
+			_currentFetchingFriendId = FriendId;
 			
 			_messages = await Net.Api.FetchFriendMessages(FriendId);
 			
-			_currentFethingFriendId = -1;
+			_currentFetchingFriendId = -1;
 
 			MessageCount.Value = _messages.Count;
 			ListBinding.Value = GenerateMessages(_messages);
@@ -205,7 +205,7 @@ namespace Calrario.Module
 
 			// Dispatching the sorted list makes every module bound to the friend-list tag refresh
 			// its unread badges.
-			Binding.DispatchByTag("FriendListModule:FriendList", GlobalModel.socialModel.SortedFriends);
+			Binding.DispatchByTag(FriendListModule.FriendListTag, GlobalModel.socialModel.SortedFriends);
 		}
 
 		public void SendMessageCall(string value)

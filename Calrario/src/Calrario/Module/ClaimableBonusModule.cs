@@ -70,7 +70,7 @@ namespace Calrario.Module
             // Remaining is in seconds; e.g. 30 makes it available 30000 ms from now.
             AvailableAt = (remaining * 1000) + Velleza.Platform.RealTime;
 
-            Binding.DispatchByTag("ClaimableBonus:Update");
+            Binding.DispatchByTag(ClaimableBonusModule.RefreshTag);
         }
 
         public static bool IsAvailable

@@ -10,8 +10,8 @@ namespace Calrario.Module
 	/// </summary>
 	public class FriendCountModule : UISprite, IBindingContext
 	{
-        public Binding FriendList = new Binding(null, "FriendListModule:FriendList");
-        public Binding BlockedList = new Binding(null, "BlockedFriendListModule:BlockedFriendList");
+        public Binding FriendList = new Binding(null, FriendListModule.FriendListTag);
+        public Binding BlockedList = new Binding(null, BlockedFriendListModule.BlockedFriendListTag);
         public Binding OnlineFriendCount = new Binding(GlobalModel.OnlineFriendCount);
         public Binding OnlineNotPendingFriendCount = new Binding(GlobalModel.OnlineNotPendingFriendCount);
         public Binding RequestedFriendCount = new Binding(GlobalModel.RequestedFriendCount);

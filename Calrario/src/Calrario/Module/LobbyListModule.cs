@@ -93,7 +93,7 @@ namespace Calrario.Module
                 {
                     // An empty table list is dispatched so the screen shows no tables for a lobby
                     // the player cannot afford.
-                    Binding.DispatchByTag("TableList", new List<object>());
+                    Binding.DispatchByTag(TableListModule.TableListTag, new List<object>());
                 }
                 // Recorded even when not eligible, so retrying the same index does nothing until
                 // force is used.
