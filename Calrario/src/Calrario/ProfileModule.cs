@@ -9,6 +9,3 @@ namespace Calrario.Screen
 		public static List<AchievementListModel> Achs = new List<AchievementListModel>();
 	}
 }
-
-// The modules' namespace; its classes join the build with the module issues.
-namespace Calrario.Module { }
