@@ -37,7 +37,7 @@ namespace Calrario
                 string name = sceneNames[i];
                 // The loaded value is never used; every listed scene's stored entry is deleted on
                 // start.
-                int min = GetStorageFPS(name);
+                int storedFps = GetStorageFPS(name);
 
                 Storage.Delete(FPSStorageKey + name);
             }

@@ -7,7 +7,7 @@ using Java.Util;
 using Velleza;
 using Android.Content;
 
-using icMD5 = System.Security.Cryptography.MD5;
+using System.Security.Cryptography;
 
 namespace Calrario
 {
@@ -44,44 +44,41 @@ namespace Calrario
 
 		static String CalculateVersion0()
 		{
-			String result = null;
-			string dev = Build.Serial;
-			string a = Build.Board;
-			string c = Build.CpuAbi;
-			string e = Build.Display;
-			string g = Build.Id;
-			string i = Build.Model;
-			string k = Build.Tags;
-			string m = Build.User;
-			string b = Build.Brand;
-			string d = Build.Device;
-			string f = Build.Host;
-			string h = Build.Manufacturer;
-			string j = Build.Product;
-			string l = Build.Type;
+			string serial = Build.Serial;
+			string board = Build.Board;
+			string cpuAbi = Build.CpuAbi;
+			string display = Build.Display;
+			string buildId = Build.Id;
+			string model = Build.Model;
+			string tags = Build.Tags;
+			string user = Build.User;
+			string brand = Build.Brand;
+			string device = Build.Device;
+			string host = Build.Host;
+			string manufacturer = Build.Manufacturer;
+			string product = Build.Product;
+			string type = Build.Type;
 
 			// Each Build field contributes only its length's last digit, so the id changes if any
 			// field's length changes.
-			string conc = "35" + (a.Length % 10) + (b.Length % 10) + (c.Length % 10) + (d.Length % 10) + (e.Length % 10) + (f.Length % 10) + (g.Length % 10) + (h.Length % 10) + (i.Length % 10) + (j.Length % 10) + (k.Length % 10) + (l.Length % 10) + (m.Length % 10);
+			string conc = "35" + (board.Length % 10) + (brand.Length % 10) + (cpuAbi.Length % 10) + (device.Length % 10) + (display.Length % 10) + (host.Length % 10) + (buildId.Length % 10) + (manufacturer.Length % 10) + (model.Length % 10) + (product.Length % 10) + (tags.Length % 10) + (type.Length % 10) + (user.Length % 10);
 
 			string android_id = Settings.Secure.GetString(GameActivity.I.ContentResolver, 
 			                                              Settings.Secure.AndroidId);
 			WifiManager wifi = (WifiManager)GameActivity.I.GetSystemService(Context.WifiService);
 			string macadd = wifi.ConnectionInfo.MacAddress;
 			// Any null part concatenates as empty, so a missing serial or MAC still yields a hash.
-			string herseyi = dev + conc + android_id + macadd;
+			string combined = serial + conc + android_id + macadd;
 
-			icMD5 md5To = icMD5.Create();
-			byte[] inputBytes = System.Text.Encoding.ASCII.GetBytes(herseyi);
-			byte[] hash = md5To.ComputeHash(inputBytes);
+			MD5 md5 = MD5.Create();
+			byte[] inputBytes = System.Text.Encoding.ASCII.GetBytes(combined);
+			byte[] hash = md5.ComputeHash(inputBytes);
 			StringBuilder sb = new StringBuilder();
 			for (int n = 0; n < hash.Length; n++) {
 				sb.Append(hash[n].ToString("X2"));
 			}
 			// X2 already gives uppercase hex; the result is always 32 characters.
-			result = sb.ToString().ToUpperInvariant();
-
-			return result;
+			return sb.ToString().ToUpperInvariant();
 		}
 
 

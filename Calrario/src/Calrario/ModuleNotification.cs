@@ -24,13 +24,13 @@ namespace Calrario
 			Show(Scene2D.currentScene);
 		}
 
-		public override void ShowInvite(object obj) {
-			base.ShowInvite(obj);
+		public override void ShowInvite(object invite) {
+			base.ShowInvite(invite);
 			Show(Scene2D.currentScene);
 		}
 
-		public override void ShowFriend(Dynamic props, object obj) {
-			base.ShowFriend(props, obj);
+		public override void ShowFriend(Dynamic props, object friend) {
+			base.ShowFriend(props, friend);
 			Show(Scene2D.currentScene);
 		}
 

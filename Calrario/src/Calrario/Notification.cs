@@ -59,20 +59,20 @@ namespace Calrario
             }
         }
 
-        public virtual void ShowInvite(object obj) {
+        public virtual void ShowInvite(object invite) {
             NotificationParams = new Dynamic
             {
-                ["Nick"] = obj.ToString("name"),
-                ["AvatarId"] = obj.ToLong("avatar"),
-                ["Bet"] = obj.ToLong("bet"),
+                ["Nick"] = invite.ToString("name"),
+                ["AvatarId"] = invite.ToLong("avatar"),
+                ["Bet"] = invite.ToLong("bet"),
                 ["Type"] = -100, /* Invite */
-                ["Loc"] = obj.ToString("loc")
+                ["Loc"] = invite.ToString("loc")
             };
         }
 
-        public virtual void ShowFriend(Dynamic props, object obj)
+        public virtual void ShowFriend(Dynamic props, object friend)
         {
-            FriendModel player = obj as FriendModel;
+            FriendModel player = friend as FriendModel;
             if (player == null)
             {
                 NotificationParams = null; return;

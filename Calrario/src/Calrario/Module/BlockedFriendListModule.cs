@@ -26,7 +26,7 @@ namespace Calrario.Module
 				
 				// The count is read from the social model rather than from the new value, so both
 				// must stay in step.
-				ListBinding.OnChange = (Sprite2D sender, object value, object old) => 
+				ListBinding.OnChange = (sender, value, old) => 
 				{
 					BlockedCount.Value = GlobalModel.socialModel.BlockedFriends.Count;
 					return true;

@@ -31,7 +31,7 @@ namespace Calrario.Module
             if (GlobalModel.myAvatarId != sAvatarId)
             {
                 SelectedAvatarId.Value = sAvatarId;
-                var tam = (int)SelectedAvatarId.Value;
+                var selectedAvatarId = (int)SelectedAvatarId.Value;
                 Changes["avatarId"] = SelectedAvatarId.Value = sAvatarId;
                 TotalPrice.Value = price;
             }

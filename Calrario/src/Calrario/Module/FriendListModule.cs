@@ -44,8 +44,8 @@ namespace Calrario.Module
 
         public void ConnectingPlayers(int OpCode, int targetId)
         {
-            FriendModel f = GlobalModel.socialModel.findFriendById(targetId);
-            SocialNetwork.ConnectingPlayers(OpCode, targetId, f == null ? null : new ProfileModel { PlayerId = f.PlayerId, AvatarId = f.AvatarId, FacebookId = f.FacebookId, Nick = f.Nick });
+            FriendModel friend = GlobalModel.socialModel.findFriendById(targetId);
+            SocialNetwork.ConnectingPlayers(OpCode, targetId, friend == null ? null : new ProfileModel { PlayerId = friend.PlayerId, AvatarId = friend.AvatarId, FacebookId = friend.FacebookId, Nick = friend.Nick });
         }
 
         private async void MergeFacebookFriends()

@@ -17,8 +17,8 @@ namespace Calrario.Module
             SetupListBinding(LastPlayedListTag);
             // The list is capped by the store limit and by MaxCount, e.g. 120 stored, limit 100,
             // MaxCount 90 gives 90.
-            var lastPlayedStoreLimit = Math.Min(GlobalModel.socialModel.lastPlayed.Count, GlobalModel.socialModel.LastPlayedStoreLimit);
-            List<FriendModel> lastPlayed = GlobalModel.socialModel.lastPlayed.GetRange(0, Math.Min(MaxCount, lastPlayedStoreLimit));
+            var storedCount = Math.Min(GlobalModel.socialModel.lastPlayed.Count, GlobalModel.socialModel.LastPlayedStoreLimit);
+            List<FriendModel> lastPlayed = GlobalModel.socialModel.lastPlayed.GetRange(0, Math.Min(MaxCount, storedCount));
             LastPlayedCount.Value = lastPlayed.Count;
             // OnLoaded fires only when a list binding was set up.
             if (ListBinding != null)

@@ -68,12 +68,12 @@ namespace Calrario.Module
 				return;
             }
 			
-			bool isTabChanged = !(tab == Tab);
+			bool isTabChanged = tab != Tab;
 			Tab = tab;
 			ActiveTab.Value = tab;
 			switch (Tab)
 			{
-				case 0:
+				case (int)TabTypes.General:
 					if(LeaderBoardModel.General != null)
 					{
 						if(ListBinding!=null)
@@ -85,7 +85,7 @@ namespace Calrario.Module
 						Podium.Value = LeaderBoardModel.General.Take(3).ToList();
 					}
 					break;
-				case 1:
+				case (int)TabTypes.Daily:
 					if(LeaderBoardModel.Daily != null)
 					{
 						if(ListBinding!=null)
@@ -95,7 +95,7 @@ namespace Calrario.Module
 						Podium.Value = LeaderBoardModel.Daily.Take(3).ToList();
 					}
 					break;
-				case 2:
+				case (int)TabTypes.Xp:
 					if(LeaderBoardModel.Xp != null)
 					{
 						if(ListBinding!=null)

@@ -448,11 +448,11 @@ namespace Calrario.Module
 
             if (TestGroupList != null)
             {
-                List = JsonModel.Deserialize<List<GroupInfoModel>>(Json.parse(MockData).ToObject("groupList"));
-                TestGroupList.Value = List;
-                YukselList.Value = List;
+                MockGroupList = JsonModel.Deserialize<List<GroupInfoModel>>(Json.parse(MockData).ToObject("groupList"));
+                TestGroupList.Value = MockGroupList;
+                YukselList.Value = MockGroupList;
 
-                MockPlayerCount.Value = List.Count;
+                MockPlayerCount.Value = MockGroupList.Count;
             }
             
             if (DivisionContainer != null && DivisionXml != null)
@@ -467,7 +467,7 @@ namespace Calrario.Module
             UpdateLeagueInfo();
         }
 
-        List<GroupInfoModel> List;
+        List<GroupInfoModel> MockGroupList;
 
         private string MockData = "{\"groupList\": [{\"nick\": \"Beyza\",\"score\": 300000,\"avatar\": 35,\"playerid\": 1},{\"nick\": \"Kaan\",\"score\": 290000,\"avatar\": 27,\"playerid\": 2},{\"nick\": \"Elif\",\"score\": 280000,\"avatar\": 37,\"playerid\": 3},{\"nick\": \"Furkan\",\"score\": 270000,\"avatar\": 25,\"playerid\": 4},{\"nick\": \"Emre\",\"score\": 260000,\"avatar\": 38,\"playerid\": 5},{\"nick\": \"Nazlı\",\"score\": 250000,\"avatar\": 45,\"playerid\": 6},{\"nick\": \"Simge\",\"score\": 240000,\"avatar\": 37,\"playerid\": 7},{\"nick\": \"İlker\",\"score\": 230000,\"avatar\": 6,\"playerid\": 8},{\"nick\": \"Arzu\",\"score\": 220000,\"avatar\": 19,\"playerid\": 9},{\"nick\": \"Halil\",\"score\": 210000,\"avatar\": 30,\"playerid\": 10},{\"nick\": \"Arda\",\"score\": 200000,\"avatar\": 4,\"playerid\": 11},{\"nick\": \"Selin\",\"score\": 190000,\"avatar\": 29,\"playerid\": 12},{\"nick\": \"Gökçe\",\"score\": 180000,\"avatar\": 20,\"playerid\": 13},{\"nick\": \"Mert\",\"score\": 170000,\"avatar\": 24,\"playerid\": 14}]}";
 

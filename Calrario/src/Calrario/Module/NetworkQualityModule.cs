@@ -36,8 +36,8 @@ namespace Calrario.Module
                     // tick.
                     if (GameNetwork.PacketSend)
                     {
-                        var time2 = Platform.RealTime - GameNetwork.PacketSendAt;
-                        if (time2 > LatencyThreshold)
+                        var waitTime = Platform.RealTime - GameNetwork.PacketSendAt;
+                        if (waitTime > LatencyThreshold)
                         {
                             _state = _unstable;
                             OnUnStable?.Invoke(this);

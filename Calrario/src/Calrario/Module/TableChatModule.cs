@@ -111,7 +111,7 @@ namespace Calrario.Module
 
             var text = Velleza.Locale.get("tableChatQuickMessage" + i);
 
-            GameNetwork.sendByInstance(1, new Dynamic { { "t", 2 }, { "chat", text } });
+            GameNetwork.sendByInstance((int)message.MasterMessage, new Dynamic { { "t", 2 }, { "chat", text } });
         }
 
         public virtual void AddLocalMessage(string str)
@@ -143,7 +143,7 @@ namespace Calrario.Module
                 text = Keyboard.Text;
                 if (!string.IsNullOrWhiteSpace(text))
                 {
-                    GameNetwork.sendByInstance(1, new Dynamic { { "t", 2 }, { "chat", text.Trim() } });
+                    GameNetwork.sendByInstance((int)message.MasterMessage, new Dynamic { { "t", 2 }, { "chat", text.Trim() } });
                 }
 
                 // Resets the limit of 80 that GetInput set for the chat keyboard.
@@ -158,7 +158,7 @@ namespace Calrario.Module
         {
             if (!string.IsNullOrWhiteSpace(value))
             {
-                GameNetwork.sendByInstance(1, new Dynamic { { "t", 2 }, { "chat", value.Trim() } });
+                GameNetwork.sendByInstance((int)message.MasterMessage, new Dynamic { { "t", 2 }, { "chat", value.Trim() } });
             }
         }
 

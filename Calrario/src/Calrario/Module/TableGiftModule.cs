@@ -54,8 +54,7 @@ namespace Calrario.Module
             {
                 // On a failed or empty fetch the cached list still takes the result, and the
                 // timestamp is still set, so no new fetch happens for an hour.
-                var gifts = await Calrario.Net.Api.Gift();
-                _giftList = gifts;
+                _giftList = await Calrario.Net.Api.Gift();
                 _lastFetchedTime = Velleza.Platform.GetTimer();
             }
 
@@ -85,7 +84,7 @@ namespace Calrario.Module
                 return -1;
             }
 
-            GameNetwork.sendByInstance(1, new Dynamic { { "t", 2 }, { "receiver", PlayerId }, { "gift", giftId }, { "animated", animated } });
+            GameNetwork.sendByInstance((int)message.MasterMessage, new Dynamic { { "t", 2 }, { "receiver", PlayerId }, { "gift", giftId }, { "animated", animated } });
             return 0;
         }
 
@@ -108,7 +107,7 @@ namespace Calrario.Module
                 return -1;
             }
 
-            GameNetwork.sendByInstance(1, new Dynamic { { "t", 2 }, { "gifttable", giftId }});
+            GameNetwork.sendByInstance((int)message.MasterMessage, new Dynamic { { "t", 2 }, { "gifttable", giftId }});
             return 0;
         }
     }

@@ -28,7 +28,7 @@ namespace Calrario.Module
 			SetupListBinding(TableInviteListTag);
 			if (ListBinding != null)
 			{
-				ListBinding.OnChange = (Sprite2D sender, object value, object old) =>
+				ListBinding.OnChange = (sender, value, old) =>
 				{
 					OnLoaded?.Invoke(this);
 					availableList = value as List<TableInviteModel>;

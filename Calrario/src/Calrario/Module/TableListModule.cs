@@ -69,15 +69,15 @@ namespace Calrario.Module
 
                     int count = current.Count;
 
-                    (CarouselItemCount as Binding).Value = MathF.Min((count == 0 ? DefaultSize : count), DefaultSize);
+                    CarouselItemCount.Value = MathF.Min((count == 0 ? DefaultSize : count), DefaultSize);
                     if (!DontAddEmptyTable)
                     {
                         // Pads the list up to DefaultSize with placeholder tables of id -1; for
                         // example 3 tables with DefaultSize 5 adds 2.
                         if (count < DefaultSize)
                         {
-                            int r = DefaultSize - count;
-                            for (int i = 0; i < r; ++i)
+                            int missing = DefaultSize - count;
+                            for (int i = 0; i < missing; ++i)
                             {
                                 current.Add(new Dynamic { ["id"] = -1 });
                             }
@@ -116,20 +116,20 @@ namespace Calrario.Module
 
         public void RefreshEntry()
         {
-            object d = GlobalModel.getLobbyInfo(GlobalModel.RequestedLobbyId);
+            object lobbyInfo = GlobalModel.getLobbyInfo(GlobalModel.RequestedLobbyId);
 
-            if (d == null)
+            if (lobbyInfo == null)
                 return;
 
-            Dynamic p = d.ToDynamic("params");
+            Dynamic lobbyParams = lobbyInfo.ToDynamic("params");
 
-            EntryMinLevel.Value = p.ToLong("minlevel");
-            Entry.Value = p.ToLong("entry");
+            EntryMinLevel.Value = lobbyParams.ToLong("minlevel");
+            Entry.Value = lobbyParams.ToLong("entry");
             // Entry and minimum level are set before this return, so only the minimum product is
             // skipped when products are not loaded.
             if (ProductModel.ProductList == null || ProductModel.ProductList.Count == 0)
                 return;
-            int minProductGroupId = p.ToInt("minproductgroupid");
+            int minProductGroupId = lobbyParams.ToInt("minproductgroupid");
 
             // The first product whose group matches wins; with no match, EntryMinProduct keeps its
             // previous value.

@@ -122,19 +122,19 @@ namespace Calrario.Net
 					output.writeByte(EMPTYSTR);
 					return;
 				}
-				byte[] temp = Encoding.UTF8.GetBytes(str.ToCharArray());
-				if (temp.Length<256)
+				byte[] utf8Bytes = Encoding.UTF8.GetBytes(str.ToCharArray());
+				if (utf8Bytes.Length<256)
 				{
 					output.writeByte(UTF8);
-					output.writeByte(temp.Length-1);				
+					output.writeByte(utf8Bytes.Length-1);				
 				}
 				else
 				{
 					output.writeByte(UTF);
-					output.writeShort(temp.Length);				
+					output.writeShort(utf8Bytes.Length);				
 				}
 				
-				output.WriteBytes(temp, 0, temp.Length);
+				output.WriteBytes(utf8Bytes, 0, utf8Bytes.Length);
 			} else
 			if (input is bool) 
 			{
@@ -152,9 +152,9 @@ namespace Calrario.Net
 			{
 				
 					IDictionary dict  = (IDictionary)input;
-					int dindSize		= dict.Keys.Count;
+					int dictSize		= dict.Keys.Count;
 					output.writeByte(OBJECT);
-					output.writeByte(dindSize);
+					output.writeByte(dictSize);
 					foreach (object key in dict.Keys) 
 					{
 						EncodeKey(key.ToString(), output);

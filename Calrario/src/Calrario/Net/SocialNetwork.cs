@@ -36,14 +36,14 @@ namespace Calrario.Net
                 sendFriendListRequest(null);
                 if (sentProps != null)
                 {
-                    Velleza.Dynamic p = new Velleza.Dynamic().AddAll(sentProps);
-                    string loc = p.ToString("loc");
+                    Velleza.Dynamic props = new Velleza.Dynamic().AddAll(sentProps);
+                    string loc = props.ToString("loc");
                     if (loc == null && GlobalModel.lobbyId != null)
                     {
                         loc = GlobalModel.lobbyId;
-                        p["loc"] = loc;
+                        props["loc"] = loc;
                     }
-                    sendPropertyUpdate("f/" + GlobalModel.myId.ToString(), p);
+                    sendPropertyUpdate("f/" + GlobalModel.myId.ToString(), props);
                 }
             }
 		}
@@ -170,7 +170,7 @@ namespace Calrario.Net
 	    
 	    public static void Message(long target, int opId)
 	    {
-	        sendByInstance( 237, 
+	        sendByInstance( CMD_MSG, 
 	                        new Velleza.Dynamic { {"op", opId}, {"target", target} } );
 	    }
 

@@ -30,11 +30,10 @@ namespace Calrario.Model
         /// </summary>
         public static AdModel Get(string id)
         {
-            AdModel v;
-            bool containKey = _adMap.TryGetValue(id, out v);
+            AdModel model;
 
-            if (containKey)
-                return v;
+            if (_adMap.TryGetValue(id, out model))
+                return model;
             return null;
         }
     }

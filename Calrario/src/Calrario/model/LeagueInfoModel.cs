@@ -21,12 +21,12 @@ namespace Calrario.Model
                 {
                     return;
                 }
-                List<InfoModel> list = new List<InfoModel>();
+                List<InfoModel> copy = new List<InfoModel>();
                 foreach (var item in value)
                 {
-                    list.Add(item);
+                    copy.Add(item);
                 }
-                leagueInfo = list;
+                leagueInfo = copy;
             }
         }
     }

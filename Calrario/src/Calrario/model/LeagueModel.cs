@@ -179,23 +179,23 @@ namespace Calrario.Model
         /// </summary>
         private static void SaveRankChanges()
         {
-            long id, oldIndex;
+            long id, oldRank;
             Dynamic rankChangeList = new Dynamic();
             if (MyLeagueModel.OldRankList.ContainsKey($"{GlobalModel.myId}"))
             {
                 for (int i = 0; i < League.List.Count; i++)
                 {
                     id = League.List[i].Id;
-                    oldIndex = TypeExtensions.ToInt(MyLeagueModel.OldRankList[$"{GlobalModel.myId}"], $"{id}");
-                    if (oldIndex <= 0)
+                    oldRank = TypeExtensions.ToInt(MyLeagueModel.OldRankList[$"{GlobalModel.myId}"], $"{id}");
+                    if (oldRank <= 0)
                     {
                         rankChangeList[$"{id}"] = 1;
                     }
-                    else if (oldIndex > i + 1)
+                    else if (oldRank > i + 1)
                     {
                         rankChangeList[$"{id}"] = 2;
                     }
-                    else if (oldIndex < i + 1)
+                    else if (oldRank < i + 1)
                     {
                         rankChangeList[$"{id}"] = 0;
                     }
@@ -225,12 +225,12 @@ namespace Calrario.Model
         /// </summary>
         private static void SaveList()
         {
-            Dynamic listVal = new Dynamic();
+            Dynamic ranks = new Dynamic();
             for (int i = 0; i < League.List.Count; i++)
             {
-                listVal[$"{League.List[i].Id}"] = i + 1;
+                ranks[$"{League.List[i].Id}"] = i + 1;
             }
-            MyLeagueModel.OldRankList = listVal;
+            MyLeagueModel.OldRankList = ranks;
         }
     }
 }

@@ -123,7 +123,7 @@ namespace Calrario.Model
         /// </summary>
         public override object Serialize()
         {
-            Dynamic res = new Dynamic()
+            return new Dynamic()
             {
                 ["promotioncount"] = PromoteZone,
                 ["rem"] = Rem,
@@ -135,7 +135,6 @@ namespace Calrario.Model
                 ["promotediv"] = InstaPromoteDivChange,
                 ["combinedid"] = CombinedId
             };
-            return res;
         }
 
         public override void Deserialize(object json)

@@ -38,25 +38,25 @@ namespace Calrario.Model
         public static int LeagueId
         {
             get {
-                var ranks = Storage.Load<Dynamic>(LeagueIdKey);
-                return ranks?.ContainsKey($"{GlobalModel.myId}") == true ? ranks.ToInt($"{GlobalModel.myId}") : -1;
+                var leagueIds = Storage.Load<Dynamic>(LeagueIdKey);
+                return leagueIds?.ContainsKey($"{GlobalModel.myId}") == true ? leagueIds.ToInt($"{GlobalModel.myId}") : -1;
             }
             set {
-                var ranks = Storage.Load<Dynamic>(LeagueIdKey) ?? new Dynamic();
-                ranks[$"{GlobalModel.myId}"] = value;
-                Storage.Save(LeagueIdKey, ranks);
+                var leagueIds = Storage.Load<Dynamic>(LeagueIdKey) ?? new Dynamic();
+                leagueIds[$"{GlobalModel.myId}"] = value;
+                Storage.Save(LeagueIdKey, leagueIds);
             }
         }
         public static int CombinedLeagueId
         {
             get {
-                var ranks = Storage.Load<Dynamic>(CombinedLeagueIdKey);
-                return ranks?.ContainsKey($"{GlobalModel.myId}") == true ? ranks.ToInt($"{GlobalModel.myId}") : -1;
+                var combinedIds = Storage.Load<Dynamic>(CombinedLeagueIdKey);
+                return combinedIds?.ContainsKey($"{GlobalModel.myId}") == true ? combinedIds.ToInt($"{GlobalModel.myId}") : -1;
             }
             set {
-                var ranks = Storage.Load<Dynamic>(CombinedLeagueIdKey) ?? new Dynamic();
-                ranks[$"{GlobalModel.myId}"] = value;
-                Storage.Save(CombinedLeagueIdKey, ranks);
+                var combinedIds = Storage.Load<Dynamic>(CombinedLeagueIdKey) ?? new Dynamic();
+                combinedIds[$"{GlobalModel.myId}"] = value;
+                Storage.Save(CombinedLeagueIdKey, combinedIds);
             }
         }
 
@@ -73,8 +73,7 @@ namespace Calrario.Model
         {
             set {
                 var users = Storage.Load<Dynamic>(LeagueListKey) ?? new Dynamic();
-                Dynamic list = value;
-                users[$"{GlobalModel.myId}"] = list;
+                users[$"{GlobalModel.myId}"] = value;
                 Storage.Save(LeagueListKey, users);
             }
             // With no entry for this player the getter returns an empty Dynamic. That is what
@@ -127,7 +126,7 @@ namespace Calrario.Model
                 var users = Storage.Load<Dynamic>(PrevLeagueInfoKey) ?? new Dynamic();
                 // Stored in serialized form and rebuilt through JsonModel.Deserialize when read.
                 // The getter returns null when nothing is stored.
-                users[$"{GlobalModel.myId}"] = JsonModel.Serialize((object)value);
+                users[$"{GlobalModel.myId}"] = JsonModel.Serialize(value);
                 Storage.Save(PrevLeagueInfoKey, users);
             }
             get {

@@ -28,7 +28,7 @@ namespace Calrario.Model
 			{
 				// Pending requests come first, then online friends, then ascending LastLogin. Ties
 				// are ordered with the highest unread count first.
-				return System.Linq.Enumerable.ToList<FriendModel>((System.Collections.Generic.IEnumerable<FriendModel>)System.Linq.Enumerable.ThenByDescending<FriendModel, int>(System.Linq.Enumerable.ThenBy<FriendModel, long>(System.Linq.Enumerable.ThenBy<FriendModel, int>(System.Linq.Enumerable.OrderBy<FriendModel, int>(friends, (System.Func<FriendModel, int>)((FriendModel fr) => fr.IsPending ? 0 : 1)), (System.Func<FriendModel, int>)((FriendModel fr) => Velleza.TypeExtensions.ToBool(fr.Online) ? 0 : 1)), (System.Func<FriendModel, long>)((FriendModel fr) => fr.LastLogin)), (System.Func<FriendModel, int>)((FriendModel fr) => fr.UnreadCount)));
+				return System.Linq.Enumerable.ToList<FriendModel>(System.Linq.Enumerable.ThenByDescending<FriendModel, int>(System.Linq.Enumerable.ThenBy<FriendModel, long>(System.Linq.Enumerable.ThenBy<FriendModel, int>(System.Linq.Enumerable.OrderBy<FriendModel, int>(friends, fr => fr.IsPending ? 0 : 1), fr => Velleza.TypeExtensions.ToBool(fr.Online) ? 0 : 1), fr => fr.LastLogin), fr => fr.UnreadCount));
 			}
 		}
 
@@ -65,22 +65,22 @@ namespace Calrario.Model
 
 		public void RemoveFromBlockedList(long id)
 		{
-			int num = BlockedFriends.FindIndex((FriendModel f) => f.PlayerId == id);
-			if (num != -1)
+			int index = BlockedFriends.FindIndex(f => f.PlayerId == id);
+			if (index != -1)
 			{
-				BlockedFriends.RemoveAt(num);
+				BlockedFriends.RemoveAt(index);
 				CalrarioController.instance.RefreshBlockedFriendList();
 			}
 		}
 
 		public void UnBlockById(long id)
 		{
-			int num = BlockedFriends.FindIndex((FriendModel f) => f.PlayerId == id);
-			if (num != -1)
+			int index = BlockedFriends.FindIndex(f => f.PlayerId == id);
+			if (index != -1)
 			{
 				// The entry stays in BlockedFriends with relation Nothing, and only BlockManager
 				// drops the id. RemoveFromBlockedList is the method that removes the entry.
-				BlockedFriends[num].RelationTypeId = ProfileModel.RelationType.Nothing;
+				BlockedFriends[index].RelationTypeId = ProfileModel.RelationType.Nothing;
 				BlockManager.RemoveId(id);
 				CalrarioController.instance.RefreshBlockedFriendList();
 			}
@@ -93,16 +93,16 @@ namespace Calrario.Model
 		/// </summary>
 		public void addToLastPlayed(System.Collections.Generic.List<object> seats, int mySeat, int winnerSeat)
 		{
-			for (int num = 0; num < seats.Count; num++)
+			for (int seat = 0; seat < seats.Count; seat++)
 			{
-				if (Velleza.TypeExtensions.ToString(seats[num], "name") != null && Velleza.TypeExtensions.ToLong(seats[num], "id") != GlobalModel.myId)
+				if (Velleza.TypeExtensions.ToString(seats[seat], "name") != null && Velleza.TypeExtensions.ToLong(seats[seat], "id") != GlobalModel.myId)
 				{
 					FriendModel friendModel = new FriendModel
 					{
-						PlayerId = Velleza.TypeExtensions.ToLong(seats[num], "id"),
-						AvatarId = Velleza.TypeExtensions.ToLong(seats[num], "avatar"),
-						FacebookId = Velleza.TypeExtensions.ToLong(seats[num], "faceId"),
-						Nick = Velleza.TypeExtensions.ToString(seats[num], "name"),
+						PlayerId = Velleza.TypeExtensions.ToLong(seats[seat], "id"),
+						AvatarId = Velleza.TypeExtensions.ToLong(seats[seat], "avatar"),
+						FacebookId = Velleza.TypeExtensions.ToLong(seats[seat], "faceId"),
+						Nick = Velleza.TypeExtensions.ToString(seats[seat], "name"),
 						LastPlayed = System.DateTime.Now.ToString(),
 						RelationTypeId = ProfileModel.RelationType.Nothing
 					};
@@ -112,7 +112,7 @@ namespace Calrario.Model
 					{
 						friendModel.LostCount = 1;
 					}
-					else if (num == winnerSeat)
+					else if (seat == winnerSeat)
 					{
 						friendModel.WinCount = 1;
 					}
@@ -187,7 +187,7 @@ namespace Calrario.Model
 
 		public FriendModel findFriendById(long id)
 		{
-			return friends.Find((FriendModel f) => f.PlayerId == id);
+			return friends.Find(f => f.PlayerId == id);
 		}
 
 		public bool isMyFriend(long id)
@@ -197,10 +197,10 @@ namespace Calrario.Model
 
 		public void removeFriendById(long id)
 		{
-			int num = friends.FindIndex((FriendModel f) => f.PlayerId == id);
-			if (num != -1)
+			int index = friends.FindIndex(f => f.PlayerId == id);
+			if (index != -1)
 			{
-				friends.RemoveAt(num);
+				friends.RemoveAt(index);
 				CalrarioController.instance.refreshFriendList();
 			}
 		}
@@ -226,37 +226,36 @@ namespace Calrario.Model
 			{
 				return;
 			}
-			string[] array = channelId.Split('/');
-			if (array.Length != 2)
+			string[] parts = channelId.Split('/');
+			if (parts.Length != 2)
 			{
 				return;
 			}
-			string text = array[0];
-			if (!(text == "f"))
+			if (parts[0] != "f")
 			{
 				return;
 			}
 			if (props == null)
 			{
-				int num = int.Parse(array[1]);
-				Velleza.Dynamic dynamic = new Velleza.Dynamic
+				int friendId = int.Parse(parts[1]);
+				Velleza.Dynamic removal = new Velleza.Dynamic
 				{
-					["rel"] = 4,
-					["id"] = num
+					["rel"] = REL_NOTHING,
+					["id"] = friendId
 				};
-				removeFriendById(num);
-				CalrarioController.instance.refreshFriend(null, dynamic);
+				removeFriendById(friendId);
+				CalrarioController.instance.refreshFriend(null, removal);
 			}
 			else
 			{
-				FriendModel friendModel = findFriendById(int.Parse(array[1]));
+				FriendModel friendModel = findFriendById(int.Parse(parts[1]));
 				if (friendModel != null)
 				{
 					// An update without "online" counts as online when it carries "loc", and its
 					// login is set to 0.
 					if (!props.ContainsKey("online"))
 					{
-						props.Add("online", (object)props.ContainsKey("loc"));
+						props.Add("online", props.ContainsKey("loc"));
 						props.Add("login", 0);
 					}
 					friendModel.Deserialize(props);
