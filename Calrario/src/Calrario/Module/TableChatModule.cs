@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Velleza;
 using Calrario.Net;
-using Calrario.Functions;
 using Calrario.Model;
 
 namespace Calrario.Module
@@ -18,7 +17,7 @@ namespace Calrario.Module
         /// Gives each sender a stable index in arrival order, first sender 0, then 1, so views can
         /// colour players consistently.
         /// </summary>
-        private Map<long, int> _playerIndexes = new Map<long, int>();
+        private Dictionary<long, int> _playerIndexes = new Dictionary<long, int>();
 
         public string Xml { get; set; }
         public long FloodTime { get; set; }
