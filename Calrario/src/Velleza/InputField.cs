@@ -163,7 +163,7 @@ namespace Velleza
                 _caretTimer++;
                 // Blinks the caret: 20 frames on, 20 frames off.
                 if ((_caretTimer / 20) % 2 == 0)
-                    Render2D.fillRect(_caretX, _caretY, _caretMarginX, Size * 1, CaretColor);
+                    Render2D.fillRect(_caretX, _caretY, _caretMarginX, Size, CaretColor);
             }
         }
 

@@ -313,8 +313,6 @@ namespace Velleza {
 			ChangeCallback = null;
 		}
 
-		private static TaskCompletionSource<string> _completion;
-
 		public static void _Dismiss() {
 			VoiceSpeechUsed = false;
 			if (Dialog != null) Dialog.Dismiss();

@@ -86,7 +86,7 @@ namespace Calrario.Module
 			{
 				TableInviteModel model = new TableInviteModel();
 				model.Decode(list[i]);
-                TableInviteModel playerInvite = returnList.Find(playerInvite => playerInvite.PlayerId == model.PlayerId);
+                TableInviteModel playerInvite = returnList.Find(invite => invite.PlayerId == model.PlayerId);
 				if (playerInvite == null)
 				{
 					returnList.Add(model);
