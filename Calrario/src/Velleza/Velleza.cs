@@ -329,13 +329,12 @@ namespace Velleza {
 		public delegate void OnCreateEvent(Android.OS.Bundle savedInstanceState);
 		public static event OnCreateEvent CreateEvent;
 		protected override void OnCreate(Bundle savedInstanceState) {
-			var currentThread = Thread.CurrentThread;
 			// Fixes the culture to en-US for this thread and all new ones, so number and date
 			// formatting stay the same whatever the device locale.
 			var culture = new CultureInfo("en-US");
 			CultureInfo.DefaultThreadCurrentUICulture = culture;
 			CultureInfo.DefaultThreadCurrentCulture = culture;
-			Thread.CurrentThread.CurrentCulture = currentThread.CurrentUICulture = culture;
+			Thread.CurrentThread.CurrentCulture = Thread.CurrentThread.CurrentUICulture = culture;
 			I = this;
 			RequestWindowFeature(WindowFeatures.NoTitle);
 			Window.DecorView.SystemUiVisibility = StatusBarVisibility.Hidden;
